@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Adds nothing, so all behaviour comes from GameNormalBackgroundBase.
+/// </summary>
+public class GameTreasureNormalBackground : GameNormalBackgroundBase
+{
+    
+}
