@@ -29,6 +29,7 @@ public class ButtonHelper : MonoBehaviour, IPointerEnterHandler,
     {
         Normal,
         Gray,
+        Disable = Gray,
     }
 
     /// <summary>

@@ -125,7 +125,7 @@ public static class ColorUtility
     /// Null or empty returns an all-zero Color. The string must be bare hex digits, because a '#'
     /// or "0x" prefix makes Int32.Parse throw FormatException. Alpha comes only from the argument.
     /// </summary>
-    public static Color StringToColor(string colorStr, float alpha = 1.0f)
+    public static Color StringToColor(this string colorStr, float alpha = 1.0f)
     {
         if (String.IsNullOrEmpty(colorStr))
         {

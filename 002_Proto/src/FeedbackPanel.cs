@@ -1,4 +1,4 @@
-using HttpJsonUtility;
+using static HttpJsonUtility;
 using Newtonsoft.Json;
 using System;
 using TMPro;

@@ -1,4 +1,3 @@
-using ExcelConfig;
 using Proto;
 using System;
 using System.Collections;

@@ -1,5 +1,5 @@
 using System.Collections;
-using System.Numerics;
+using BigInteger = System.Numerics.BigInteger;
 using Proto;
 using Spine;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Proto;
 using System.Collections.Generic;
-using Luban;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

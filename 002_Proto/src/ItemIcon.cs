@@ -1,5 +1,3 @@
-using EventSystems.Abstracts;
-using EventSystems;
 using Proto;
 using UnityEngine.EventSystems;
 using UnityEngine;

@@ -56,12 +56,12 @@ public class NetMgr : MgrSingleton<NetMgr>
     {
         get
         {
-            if (Frame.Environment.Platform == EPlatform.PC)
+            if (Environment.Platform == EPlatform.PC)
             {
-                switch (Frame.Environment.Channel)
+                switch (Environment.Channel)
                 {
                     case EChannel.Test:
-                        switch (Frame.Environment.RunMode)
+                        switch (Environment.RunMode)
                         {
                             case ERunMode.Debug:
                                 return TEST_INSIDE_SERVER;
@@ -74,12 +74,12 @@ public class NetMgr : MgrSingleton<NetMgr>
                         return TEST_INSIDE_SERVER;
                 }
             }
-            else if (Frame.Environment.Platform == EPlatform.Android)
+            else if (Environment.Platform == EPlatform.Android)
             {
-                switch (Frame.Environment.Channel)
+                switch (Environment.Channel)
                 {
                     case EChannel.Test:
-                        switch (Frame.Environment.RunMode)
+                        switch (Environment.RunMode)
                         {
                             case ERunMode.Debug:
                                 return TEST_INSIDE_SERVER;
@@ -92,12 +92,12 @@ public class NetMgr : MgrSingleton<NetMgr>
                         return TEST_INSIDE_SERVER;
                 }
             }
-            else if (Frame.Environment.Platform == EPlatform.IOS)
+            else if (Environment.Platform == EPlatform.IOS)
             {
-                switch (Frame.Environment.Channel)
+                switch (Environment.Channel)
                 {
                     case EChannel.Test:
-                        switch (Frame.Environment.RunMode)
+                        switch (Environment.RunMode)
                         {
                             case ERunMode.Debug:
                                 return TEST_INSIDE_SERVER;
@@ -120,14 +120,14 @@ public class NetMgr : MgrSingleton<NetMgr>
     {
         // Channel, platform and run mode are sent as their integer enum values, so the server must
         // use the same numbering.
-        var getProgVerUrl = Balance_Server + $@"/GetProgVer?Channel={(int)Frame.Environment.Channel}&Platform={(int)Frame.Environment.Platform}&Mode={(int)Frame.Environment.RunMode}&Account={account}";
+        var getProgVerUrl = Balance_Server + $@"/GetProgVer?Channel={(int)Environment.Channel}&Platform={(int)Environment.Platform}&Mode={(int)Environment.RunMode}&Account={account}";
         Log.Info($"获取服务器程序版本: {getProgVerUrl}");
         HttpGet(getProgVerUrl, callback);
     }
 
     public void GetResVersion(string account, Action<string> callback)
     {
-        var getResVerUrl = Balance_Server + $@"/GetResVer?Channel={(int)Frame.Environment.Channel}&Platform={(int)Frame.Environment.Platform}&Mode={(int)Frame.Environment.RunMode}&Account={account}";
+        var getResVerUrl = Balance_Server + $@"/GetResVer?Channel={(int)Environment.Channel}&Platform={(int)Environment.Platform}&Mode={(int)Environment.RunMode}&Account={account}";
         Log.Info($"获取服务器资源版本: {getResVerUrl}");
         HttpGet(getResVerUrl, callback);
     }
@@ -145,7 +145,7 @@ public class NetMgr : MgrSingleton<NetMgr>
     private void OnRspBalanceServer(string result)
     {
         HttpAuthListResponse rsp = JsonConvert.DeserializeObject<HttpAuthListResponse>(result);
-        if (Frame.Environment.RunMode == ERunMode.Debug)
+        if (Environment.RunMode == ERunMode.Debug)
         {
             // Debug run mode skips latency probing and takes an entry from the list at random.
             Login_Server = rsp.Auths[UnityEngine.Random.Range(0, rsp.Auths.Count-1)];
@@ -283,7 +283,7 @@ public class NetMgr : MgrSingleton<NetMgr>
 
     private IEnumerator HttpPostRun(string url, string content, Action<string> callback = null)
     {
-        Task<string> task = HttpClientHelper.Post(url, content);
+        Task<string> task = HttpClientHelper.Post(url, content, Balance_Token);
         
         // 等待任务完成
         yield return new WaitForHttpTask<string>(task);

@@ -28,7 +28,7 @@ public class ShaderMgr : MgrSingleton<ShaderMgr>
         });
     }
 
-    public void CreateByUIMaterial(string name, System.Action<Material> callback)
+    public void CreateByUIMaterial(string name, System.Action<Material> callback = null)
     {
         ResMgr.Instance.LoadAssetAsync<Material>("ui.material", $"{name}", (o) =>
         {

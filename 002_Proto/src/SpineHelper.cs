@@ -85,6 +85,7 @@ public class SpineHelper : MonoBehaviour
     /// 播放怪物状态
     /// <param name="state">持续性状态</param>
     /// </summary>
+    public void PlayMonsterState(EMonsterState state) { PlayMonsterState(state, state == EMonsterState.Standby || state == EMonsterState.Move); }
     public void PlayMonsterState(EMonsterState state, bool loop)
     {
         // The enum member name is used as the animation name, so each member must match an
@@ -96,6 +97,7 @@ public class SpineHelper : MonoBehaviour
     /// 播放英雄状态
     /// <param name="state">持续性状态</param>
     /// </summary>
+    public void PlayHeroState(EHeroState state) { PlayHeroState(state, state == EHeroState.Standby || state == EHeroState.Move); }
     public void PlayHeroState(EHeroState state, bool loop)
     {
         Play(state.ToString(), loop);
@@ -105,6 +107,7 @@ public class SpineHelper : MonoBehaviour
     /// 播放BOSS状态
     /// <param name="state">持续性状态</param>
     /// </summary>
+    public void PlayBossState(EBossState state) { PlayBossState(state, state == EBossState.Standby); }
     public void PlayBossState(EBossState state, bool loop)
     {
         Play(state.ToString(), loop);

@@ -536,7 +536,7 @@ public class UIMgr : MgrSingleton<UIMgr>
         });
     }
 
-    public void PopMessage(string str, PopWindow.EWindowSize size, PopWindow.EBtnType btnType, List<string> paras, Action okAct = null, string okDesc = "", Action cancelAct = null, string cancelDesc = "", string title = "提示")
+    public void PopMessage(string str, PopWindow.EWindowSize size, PopWindow.EBtnType btnType = PopWindow.EBtnType.OK, List<string> paras = null, Action okAct = null, string okDesc = "", Action cancelAct = null, string cancelDesc = "", string title = "提示")
     {
         OpenUI(EUI.PopWindow, (GameObject obj) =>
         {

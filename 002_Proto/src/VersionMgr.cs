@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Security.Cryptography;
-using Aliyun.OSS;
-using Aliyun.OSS.Common;
 using MessagePack;
 using Newtonsoft.Json;
 using UnityEngine;

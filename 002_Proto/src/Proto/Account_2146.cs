@@ -195,11 +195,11 @@ namespace Proto
 	    sealed class HeroInfoFormatter : MemoryPackFormatter<HeroInfo>
 	    {
 	        [Preserve]
-	        public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, ref HeroInfo value)
+	        public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, scoped ref HeroInfo value)
 	            => HeroInfo.Serialize(ref writer, ref value);
 
 	        [Preserve]
-	        public override void Deserialize(ref MemoryPackReader reader, ref HeroInfo value)
+	        public override void Deserialize(ref MemoryPackReader reader, scoped ref HeroInfo value)
 	            => HeroInfo.Deserialize(ref reader, ref value);
 	    }
 	}
@@ -317,11 +317,11 @@ namespace Proto
 	    sealed class C2L_HeroListFormatter : MemoryPackFormatter<C2L_HeroList>
 	    {
 	        [Preserve]
-	        public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, ref C2L_HeroList value)
+	        public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, scoped ref C2L_HeroList value)
 	            => C2L_HeroList.Serialize(ref writer, ref value);
 
 	        [Preserve]
-	        public override void Deserialize(ref MemoryPackReader reader, ref C2L_HeroList value)
+	        public override void Deserialize(ref MemoryPackReader reader, scoped ref C2L_HeroList value)
 	            => C2L_HeroList.Deserialize(ref reader, ref value);
 	    }
 	}
@@ -506,11 +506,11 @@ namespace Proto
 	    sealed class L2C_HeroListFormatter : MemoryPackFormatter<L2C_HeroList>
 	    {
 	        [Preserve]
-	        public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, ref L2C_HeroList value)
+	        public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, scoped ref L2C_HeroList value)
 	            => L2C_HeroList.Serialize(ref writer, ref value);
 
 	        [Preserve]
-	        public override void Deserialize(ref MemoryPackReader reader, ref L2C_HeroList value)
+	        public override void Deserialize(ref MemoryPackReader reader, scoped ref L2C_HeroList value)
 	            => L2C_HeroList.Deserialize(ref reader, ref value);
 	    }
 	}
@@ -660,11 +660,11 @@ namespace Proto
 	    sealed class C2L_ChangeHeroFormatter : MemoryPackFormatter<C2L_ChangeHero>
 	    {
 	        [Preserve]
-	        public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, ref C2L_ChangeHero value)
+	        public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, scoped ref C2L_ChangeHero value)
 	            => C2L_ChangeHero.Serialize(ref writer, ref value);
 
 	        [Preserve]
-	        public override void Deserialize(ref MemoryPackReader reader, ref C2L_ChangeHero value)
+	        public override void Deserialize(ref MemoryPackReader reader, scoped ref C2L_ChangeHero value)
 	            => C2L_ChangeHero.Deserialize(ref reader, ref value);
 	    }
 	}
@@ -877,11 +877,11 @@ namespace Proto
 	    sealed class L2C_ChangeHeroFormatter : MemoryPackFormatter<L2C_ChangeHero>
 	    {
 	        [Preserve]
-	        public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, ref L2C_ChangeHero value)
+	        public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, scoped ref L2C_ChangeHero value)
 	            => L2C_ChangeHero.Serialize(ref writer, ref value);
 
 	        [Preserve]
-	        public override void Deserialize(ref MemoryPackReader reader, ref L2C_ChangeHero value)
+	        public override void Deserialize(ref MemoryPackReader reader, scoped ref L2C_ChangeHero value)
 	            => L2C_ChangeHero.Deserialize(ref reader, ref value);
 	    }
 	}

@@ -1,6 +1,5 @@
 namespace Proto
 {
-    [global::MemoryPack.MemoryPackable]
     public partial class F2C_MonsterInfoChange : Proto.ProtoObject, global::MemoryPack.IMemoryPackable<Proto.F2C_MonsterInfoChange>
     {
         /// <summary>
@@ -40,7 +39,7 @@ namespace Proto
 
         [global::MemoryPack.Internal.Preserve]
         public static void Serialize<TBufferWriter>(ref global::MemoryPack.MemoryPackWriter<TBufferWriter> writer, scoped ref global::Proto.F2C_MonsterInfoChange? value)
-            where TBufferWriter : global::System.Buffers.IBufferWriter<byte>
+            where TBufferWriter : class, global::System.Buffers.IBufferWriter<byte>
         {
             // A null message is written as a null header only, and Deserialize turns that header
             // back into null.
@@ -190,7 +189,6 @@ namespace Proto
         }
     }
     /// <summary>客户端让玩家本人将道具转移到指定的容器与格子中</summary>
-    [global::MemoryPack.MemoryPackable]
     public partial class C2L_ContainerOperate : Proto.ProtoObject, global::MemoryPack.IMemoryPackable<Proto.C2L_ContainerOperate>
     {
         /// <summary>
@@ -214,7 +212,7 @@ namespace Proto
 
         [global::MemoryPack.Internal.Preserve]
         public static void Serialize<TBufferWriter>(ref global::MemoryPack.MemoryPackWriter<TBufferWriter> writer, scoped ref global::Proto.C2L_ContainerOperate? value)
-            where TBufferWriter : global::System.Buffers.IBufferWriter<byte>
+            where TBufferWriter : class, global::System.Buffers.IBufferWriter<byte>
         {
             if (value == null)
             {
@@ -409,7 +407,6 @@ namespace Proto
         }
     }
     /// <summary>远端返回容器操作的结果</summary>
-    [global::MemoryPack.MemoryPackable]
     public partial class L2C_ContainerOperate : Proto.ProtoObject, global::MemoryPack.IMemoryPackable<Proto.L2C_ContainerOperate>
     {
         /// <summary>
@@ -433,7 +430,7 @@ namespace Proto
 
         [global::MemoryPack.Internal.Preserve]
         public static void Serialize<TBufferWriter>(ref global::MemoryPack.MemoryPackWriter<TBufferWriter> writer, scoped ref global::Proto.L2C_ContainerOperate? value)
-            where TBufferWriter : global::System.Buffers.IBufferWriter<byte>
+            where TBufferWriter : class, global::System.Buffers.IBufferWriter<byte>
         {
             if (value == null)
             {
@@ -657,7 +654,6 @@ namespace Proto
         }
     }
     /// <summary>C2L_ContainerInfo - 拉取容器信息</summary>
-    [global::MemoryPack.MemoryPackable]
     public partial class C2L_ContainerInfo : Proto.ProtoObject, global::MemoryPack.IMemoryPackable<Proto.C2L_ContainerInfo>
     {
         /// <summary>
@@ -688,7 +684,7 @@ namespace Proto
 
         [global::MemoryPack.Internal.Preserve]
         public static void Serialize<TBufferWriter>(ref global::MemoryPack.MemoryPackWriter<TBufferWriter> writer, scoped ref global::Proto.C2L_ContainerInfo? value)
-            where TBufferWriter : global::System.Buffers.IBufferWriter<byte>
+            where TBufferWriter : class, global::System.Buffers.IBufferWriter<byte>
         {
             if (value == null)
             {
@@ -813,7 +809,6 @@ namespace Proto
         }
     }
     /// <summary>服务器 -> 客户端 返回容器的信息</summary>
-    [global::MemoryPack.MemoryPackable]
     public partial class L2C_ContainerInfo : Proto.ProtoObject, global::MemoryPack.IMemoryPackable<Proto.L2C_ContainerInfo>
     {
         /// <summary>
@@ -848,7 +843,7 @@ namespace Proto
 
         [global::MemoryPack.Internal.Preserve]
         public static void Serialize<TBufferWriter>(ref global::MemoryPack.MemoryPackWriter<TBufferWriter> writer, scoped ref global::Proto.L2C_ContainerInfo? value)
-            where TBufferWriter : global::System.Buffers.IBufferWriter<byte>
+            where TBufferWriter : class, global::System.Buffers.IBufferWriter<byte>
         {
             if (value == null)
             {

@@ -5,7 +5,6 @@
 #pragma warning disable CS8632
 #pragma warning disable CS8600
 #pragma warning disable CS8602
-using EventType;
 using MemoryPack;
 using System;
 using System.Collections.Generic;
@@ -202,12 +201,12 @@ namespace Proto
         sealed class HttpGetResVerRequestFormatter : MemoryPackFormatter<HttpGetResVerRequest>
         {
             [MemoryPack.Internal.Preserve]
-            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, ref HttpGetResVerRequest value)
+            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, scoped ref HttpGetResVerRequest value)
             {
                 HttpGetResVerRequest.Serialize(ref writer, ref value);
             }
 			[MemoryPack.Internal.Preserve]
-			public override void Deserialize(ref MemoryPackReader reader, ref HttpGetResVerRequest value)
+			public override void Deserialize(ref MemoryPackReader reader, scoped ref HttpGetResVerRequest value)
 			{
                 HttpGetResVerRequest.Deserialize(ref reader, ref value);
             }
@@ -344,12 +343,12 @@ namespace Proto
         sealed class C2G_MessageListFormatter : MemoryPackFormatter<C2G_MessageList>
         {
             [MemoryPack.Internal.Preserve]
-            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, ref C2G_MessageList value)
+            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, scoped ref C2G_MessageList value)
             {
                 C2G_MessageList.Serialize(ref writer, ref value);
             }
 			[MemoryPack.Internal.Preserve]
-			public override void Deserialize(ref MemoryPackReader reader, ref C2G_MessageList value)
+			public override void Deserialize(ref MemoryPackReader reader, scoped ref C2G_MessageList value)
 			{
                 C2G_MessageList.Deserialize(ref reader, ref value);
             }
@@ -567,12 +566,12 @@ namespace Proto
         sealed class G2C_MessageListFormatter : MemoryPackFormatter<G2C_MessageList>
         {
             [MemoryPack.Internal.Preserve]
-            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, ref G2C_MessageList value)
+            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, scoped ref G2C_MessageList value)
             {
                 G2C_MessageList.Serialize(ref writer, ref value);
             }
 			[MemoryPack.Internal.Preserve]
-			public override void Deserialize(ref MemoryPackReader reader, ref G2C_MessageList value)
+			public override void Deserialize(ref MemoryPackReader reader, scoped ref G2C_MessageList value)
 			{
                 G2C_MessageList.Deserialize(ref reader, ref value);
             }
@@ -756,12 +755,12 @@ namespace Proto
         sealed class MoveInfoFormatter : MemoryPackFormatter<MoveInfo>
         {
             [MemoryPack.Internal.Preserve]
-            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, ref MoveInfo value)
+            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, scoped ref MoveInfo value)
             {
                 MoveInfo.Serialize(ref writer, ref value);
             }
 			[MemoryPack.Internal.Preserve]
-			public override void Deserialize(ref MemoryPackReader reader, ref MoveInfo value)
+			public override void Deserialize(ref MemoryPackReader reader, scoped ref MoveInfo value)
 			{
                 MoveInfo.Deserialize(ref reader, ref value);
             }
@@ -1005,12 +1004,12 @@ namespace Proto
         sealed class UnitInfoFormatter : MemoryPackFormatter<UnitInfo>
         {
             [MemoryPack.Internal.Preserve]
-            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, ref UnitInfo value)
+            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, scoped ref UnitInfo value)
             {
                 UnitInfo.Serialize(ref writer, ref value);
             }
 			[MemoryPack.Internal.Preserve]
-			public override void Deserialize(ref MemoryPackReader reader, ref UnitInfo value)
+			public override void Deserialize(ref MemoryPackReader reader, scoped ref UnitInfo value)
 			{
                 UnitInfo.Deserialize(ref reader, ref value);
             }

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using MemoryPack;
-using ET;
-using ET.Client;
 
 namespace Proto
 {

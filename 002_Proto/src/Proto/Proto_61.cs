@@ -62,13 +62,13 @@ namespace Proto
 		private sealed class GameTeamInfoFormatter : MemoryPack.MemoryPackFormatter<Proto.GameTeamInfo>
 		{
 			[MemoryPack.Internal.Preserve]
-			public override void Serialize<TBufferWriter>(ref MemoryPack.MemoryPackWriter<TBufferWriter> writer, ref Proto.GameTeamInfo? value)
+			public override void Serialize<TBufferWriter>(ref MemoryPack.MemoryPackWriter<TBufferWriter> writer, scoped ref Proto.GameTeamInfo? value)
 			{
 				GameTeamInfo.Serialize(ref writer, ref value);
 			}
 
 			[MemoryPack.Internal.Preserve]
-			public override void Deserialize(ref MemoryPack.MemoryPackReader reader, ref Proto.GameTeamInfo? value)
+			public override void Deserialize(ref MemoryPack.MemoryPackReader reader, scoped ref Proto.GameTeamInfo? value)
 			{
 				GameTeamInfo.Deserialize(ref reader, ref value);
 			}
@@ -244,13 +244,13 @@ namespace Proto
 		private sealed class F2C_RoomInitFormatter : MemoryPack.MemoryPackFormatter<Proto.F2C_RoomInit>
 		{
 			[MemoryPack.Internal.Preserve]
-			public override void Serialize<TBufferWriter>(ref MemoryPack.MemoryPackWriter<TBufferWriter> writer, ref Proto.F2C_RoomInit? value)
+			public override void Serialize<TBufferWriter>(ref MemoryPack.MemoryPackWriter<TBufferWriter> writer, scoped ref Proto.F2C_RoomInit? value)
 			{
 				F2C_RoomInit.Serialize(ref writer, ref value);
 			}
 
 			[MemoryPack.Internal.Preserve]
-			public override void Deserialize(ref MemoryPack.MemoryPackReader reader, ref Proto.F2C_RoomInit? value)
+			public override void Deserialize(ref MemoryPack.MemoryPackReader reader, scoped ref Proto.F2C_RoomInit? value)
 			{
 				F2C_RoomInit.Deserialize(ref reader, ref value);
 			}
@@ -373,13 +373,13 @@ namespace Proto
 		private sealed class C2F_LoadSceneFinishFormatter : MemoryPack.MemoryPackFormatter<Proto.C2F_LoadSceneFinish>
 		{
 			[MemoryPack.Internal.Preserve]
-			public override void Serialize<TBufferWriter>(ref MemoryPack.MemoryPackWriter<TBufferWriter> writer, ref Proto.C2F_LoadSceneFinish? value)
+			public override void Serialize<TBufferWriter>(ref MemoryPack.MemoryPackWriter<TBufferWriter> writer, scoped ref Proto.C2F_LoadSceneFinish? value)
 			{
 				C2F_LoadSceneFinish.Serialize(ref writer, ref value);
 			}
 
 			[MemoryPack.Internal.Preserve]
-			public override void Deserialize(ref MemoryPack.MemoryPackReader reader, ref Proto.C2F_LoadSceneFinish? value)
+			public override void Deserialize(ref MemoryPack.MemoryPackReader reader, scoped ref Proto.C2F_LoadSceneFinish? value)
 			{
 				C2F_LoadSceneFinish.Deserialize(ref reader, ref value);
 			}
@@ -538,13 +538,13 @@ namespace Proto
 		private sealed class F2C_RoomStatueSyncFormatter : MemoryPack.MemoryPackFormatter<Proto.F2C_RoomStatueSync>
 		{
 			[MemoryPack.Internal.Preserve]
-			public override void Serialize<TBufferWriter>(ref MemoryPack.MemoryPackWriter<TBufferWriter> writer, ref Proto.F2C_RoomStatueSync? value)
+			public override void Serialize<TBufferWriter>(ref MemoryPack.MemoryPackWriter<TBufferWriter> writer, scoped ref Proto.F2C_RoomStatueSync? value)
 			{
 				F2C_RoomStatueSync.Serialize(ref writer, ref value);
 			}
 
 			[MemoryPack.Internal.Preserve]
-			public override void Deserialize(ref MemoryPack.MemoryPackReader reader, ref Proto.F2C_RoomStatueSync? value)
+			public override void Deserialize(ref MemoryPack.MemoryPackReader reader, scoped ref Proto.F2C_RoomStatueSync? value)
 			{
 				F2C_RoomStatueSync.Deserialize(ref reader, ref value);
 			}

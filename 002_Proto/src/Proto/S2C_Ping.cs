@@ -41,13 +41,13 @@ namespace Proto
         private sealed class C2L_DelFriendFormatter : MemoryPackFormatter<C2L_DelFriend>
         {
             [Preserve]
-            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, ref C2L_DelFriend? value)
+            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, scoped ref C2L_DelFriend? value)
             {
                 C2L_DelFriend.Serialize(ref writer, ref value);
 			}
 
             [Preserve]
-            public override void Deserialize(ref MemoryPackReader reader, ref C2L_DelFriend? value)
+            public override void Deserialize(ref MemoryPackReader reader, scoped ref C2L_DelFriend? value)
             {
                 C2L_DelFriend.Deserialize(ref reader, ref value);
             }
@@ -195,13 +195,13 @@ namespace Proto
         private sealed class L2C_DelFriendFormatter : MemoryPackFormatter<L2C_DelFriend>
         {
             [Preserve]
-            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, ref L2C_DelFriend? value)
+            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, scoped ref L2C_DelFriend? value)
             {
                 L2C_DelFriend.Serialize(ref writer, ref value);
 			}
 
             [Preserve]
-            public override void Deserialize(ref MemoryPackReader reader, ref L2C_DelFriend? value)
+            public override void Deserialize(ref MemoryPackReader reader, scoped ref L2C_DelFriend? value)
             {
                 L2C_DelFriend.Deserialize(ref reader, ref value);
             }
@@ -340,13 +340,13 @@ namespace Proto
         private sealed class L2C_FriendApplyNotifyFormatter : MemoryPackFormatter<L2C_FriendApplyNotify>
         {
             [Preserve]
-            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, ref L2C_FriendApplyNotify? value)
+            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, scoped ref L2C_FriendApplyNotify? value)
             {
                 L2C_FriendApplyNotify.Serialize(ref writer, ref value);
 			}
 
             [Preserve]
-            public override void Deserialize(ref MemoryPackReader reader, ref L2C_FriendApplyNotify? value)
+            public override void Deserialize(ref MemoryPackReader reader, scoped ref L2C_FriendApplyNotify? value)
             {
                 L2C_FriendApplyNotify.Deserialize(ref reader, ref value);
             }
@@ -474,13 +474,13 @@ namespace Proto
         private sealed class C2L_FriendApplyProcFormatter : MemoryPackFormatter<C2L_FriendApplyProc>
         {
             [Preserve]
-            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, ref C2L_FriendApplyProc? value)
+            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, scoped ref C2L_FriendApplyProc? value)
             {
                 C2L_FriendApplyProc.Serialize(ref writer, ref value);
 			}
 
             [Preserve]
-            public override void Deserialize(ref MemoryPackReader reader, ref C2L_FriendApplyProc? value)
+            public override void Deserialize(ref MemoryPackReader reader, scoped ref C2L_FriendApplyProc? value)
             {
                 C2L_FriendApplyProc.Deserialize(ref reader, ref value);
             }
@@ -621,13 +621,13 @@ namespace Proto
         private sealed class L2C_FriendApplyProcNotifyFormatter : MemoryPackFormatter<L2C_FriendApplyProcNotify>
         {
             [Preserve]
-            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, ref L2C_FriendApplyProcNotify? value)
+            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, scoped ref L2C_FriendApplyProcNotify? value)
             {
                 L2C_FriendApplyProcNotify.Serialize(ref writer, ref value);
 			}
 
             [Preserve]
-            public override void Deserialize(ref MemoryPackReader reader, ref L2C_FriendApplyProcNotify? value)
+            public override void Deserialize(ref MemoryPackReader reader, scoped ref L2C_FriendApplyProcNotify? value)
             {
                 L2C_FriendApplyProcNotify.Deserialize(ref reader, ref value);
             }
@@ -774,13 +774,13 @@ namespace Proto
         private sealed class C2F_PingFormatter : MemoryPackFormatter<C2F_Ping>
         {
             [Preserve]
-            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, ref C2F_Ping? value)
+            public override void Serialize<TBufferWriter>(ref MemoryPackWriter<TBufferWriter> writer, scoped ref C2F_Ping? value)
             {
                 C2F_Ping.Serialize(ref writer, ref value);
 			}
 
             [Preserve]
-            public override void Deserialize(ref MemoryPackReader reader, ref C2F_Ping? value)
+            public override void Deserialize(ref MemoryPackReader reader, scoped ref C2F_Ping? value)
             {
                 C2F_Ping.Deserialize(ref reader, ref value);
             }
