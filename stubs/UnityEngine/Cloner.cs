@@ -26,7 +26,7 @@ namespace UnityEngine
                     foreach (var fi in t.GetFields(All))
                     {
                         if (fi.IsInitOnly || fi.IsLiteral || fi.IsNotSerialized) continue;
-                        if (typeof(Delegate).IsAssignableFrom(fi.FieldType)) continue;
+                        if (!IsSerializable(fi.FieldType)) continue;
                         bool engineOwn = t.Assembly == s_engine && !fi.Name.StartsWith("m_go");
                         if (engineOwn || fi.IsPublic || fi.IsDefined(typeof(SerializeField), false)) list.Add(fi);
                     }
@@ -34,7 +34,18 @@ namespace UnityEngine
             }
         }
 
-        internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
+        /// Types whose values Unity serializes: primitives, enums, strings, engine objects, UnityEvents, structs and
+        /// [Serializable] classes of the game or the engine (not System collections other than List<T>), arrays/List<T> of these.
+        static bool IsSerializable(Type t)
+        {
+            if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializable(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializable(t.GetGenericArguments()[0]);
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || typeof(UnityEventBase).IsAssignableFrom(t)) return true;
+            if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || (t.Namespace ?? "").StartsWith("System")) return false;
+            return t.IsSerializable || t.IsValueType;
+        }
+
+        internal static Object Clone(Object original, Transform parent)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -53,7 +64,6 @@ namespace UnityEngine
                 PlayerLoop.RemoveRoot(copy);
                 copy.m_transform.m_parent = parent;
                 parent.m_children.Add(copy.m_transform);
-                if (worldPositionStays) { /* keep local values as copied: the stand-in has no world-space layout */ }
             }
             if (copy.activeInHierarchy) copy.ActivateTree();
             return original is GameObject ? copy : (Object)map[original];
@@ -63,7 +73,7 @@ namespace UnityEngine
         {
             var go = new GameObject(src.name, false, src.m_transform is RectTransform);
             go.m_activeSelf = src.m_activeSelf;
-            go.tag = src.tag; go.layer = src.layer;
+            go.tag = src.tag;
             map[src] = go;
             map[src.m_transform] = go.m_transform;
             foreach (var c in src.m_components)
@@ -114,13 +124,13 @@ namespace UnityEngine
                 }
             }
             var type = v.GetType();
-            if (type.IsPrimitive || type.IsEnum || !type.IsSerializable) return v;
+            if (type.IsPrimitive || type.IsEnum || (type.IsValueType && type.Assembly == s_engine)) return v;
             // a [Serializable] class or struct: copied by value, field by field
-            var copy = type.IsValueType ? v : Activator.CreateInstance(type, true);
-            if (type.IsValueType && type.Assembly == s_engine) return v;
+            var copy = type.IsValueType ? v : type.GetConstructor(All & ~BindingFlags.DeclaredOnly, Type.EmptyTypes) != null
+                ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             for (var t = type; t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
                 foreach (var f in t.GetFields(All))
-                    if (!f.IsLiteral && !f.IsNotSerialized) f.SetValue(copy, CopyValue(f.GetValue(v), map));
+                    if (!f.IsLiteral && !f.IsNotSerialized && !f.IsInitOnly && IsSerializable(f.FieldType)) f.SetValue(copy, CopyValue(f.GetValue(v), map));
             return copy;
         }
 

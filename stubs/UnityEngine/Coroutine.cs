@@ -57,9 +57,6 @@ namespace UnityEngine
     {
         bool m_isDone;
         Action<AsyncOperation> m_completed;
-        public float progress { get; internal set; }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
         public bool isDone => m_isDone;
         public event Action<AsyncOperation> completed
         {
@@ -69,7 +66,6 @@ namespace UnityEngine
         internal void SetDone()
         {
             if (m_isDone) return;
-            progress = 1f;
             m_isDone = true;
             var c = m_completed; m_completed = null;
             c?.Invoke(this);

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -35,9 +34,7 @@ namespace UnityEngine
         public Transform transform => m_transform;
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public bool CompareTag(string t) => tag == t;
-        public Scene scene => m_inScene ? SceneManager.GetActiveScene() : default;
 
         public bool activeSelf => m_activeSelf;
         public bool activeInHierarchy => m_activeSelf && !m_destroyed && (m_transform.m_parent == null || m_transform.m_parent.m_go.activeInHierarchy);
@@ -81,6 +78,9 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
+            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var req in new[] { rc.m_Type0, rc.m_Type1 })
+                    if (req != null && GetComponent(req) == null) AddComponent(req);
             var c = AddComponentNoAwake(type);
             if (c is MonoBehaviour mb && m_inScene && activeInHierarchy)
             {
@@ -150,13 +150,8 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
-            GetComponentsInChildren(includeInactive, list);
+            Collect(this, includeInactive, list);
             return list.ToArray();
-        }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            Collect(this, includeInactive, results);
         }
         static void Collect<T>(GameObject go, bool includeInactive, List<T> results)
         {
@@ -164,16 +159,12 @@ namespace UnityEngine
             foreach (var c in go.m_components) if (c is T t && !c.m_destroyed) results.Add(t);
             foreach (var ch in go.m_transform.m_children) Collect(ch.m_go, includeInactive, results);
         }
-        public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
-        public T GetComponentInParent<T>(bool includeInactive) => GetComponentsInParent<T>(includeInactive).FirstOrDefault();
-        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-        public T[] GetComponentsInParent<T>(bool includeInactive)
+        public T GetComponentInParent<T>()
         {
-            var list = new List<T>();
             for (var t = m_transform; t != null; t = t.m_parent)
-                if (includeInactive || t.m_go.activeInHierarchy)
-                    foreach (var c in t.m_go.m_components) if (c is T x && !c.m_destroyed) list.Add(x);
-            return list.ToArray();
+                if (t.m_go.activeInHierarchy)
+                    foreach (var c in t.m_go.m_components) if (c is T x && !c.m_destroyed) return x;
+            return default;
         }
 
         // ---- Find ----

@@ -7,7 +7,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-
     public class Object
     {
         static int s_nextId;
@@ -32,35 +31,13 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
 
         // ---- Instantiate ----
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            var c = (T)Cloner.Clone(original, null, false);
-            var t = (c as GameObject)?.transform ?? (c as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return c;
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            var c = (T)Cloner.Clone(original, parent, false);
-            var t = (c as GameObject)?.transform ?? (c as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return c;
-        }
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
 
         // ---- Destroy ----
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
-        {
-            if (IsNull(obj)) return;
-            PlayerLoop.ScheduleDestroy(obj, Time.time + t);
-        }
-        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyNow(obj);
+        /// Destroys at the end of the frame.
+        public static void Destroy(Object obj) { if (!IsNull(obj)) PlayerLoop.ScheduleDestroy(obj); }
+        public static void DestroyImmediate(Object obj) => DestroyNow(obj);
 
         internal static void DestroyNow(Object obj)
         {
@@ -78,15 +55,8 @@ namespace UnityEngine
             go.transform.root.gameObject.m_dontDestroy = true;
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
-        {
-            var list = new List<T>();
-            foreach (var root in PlayerLoop.RootObjects)
-                if (includeInactive || root.activeSelf)
-                    list.AddRange(root.GetComponentsInChildren<T>(includeInactive));
-            return list.ToArray();
-        }
+        public static T[] FindObjectsOfType<T>() where T : Object
+            => PlayerLoop.RootObjects.SelectMany(r => r.GetComponentsInChildren<T>()).ToArray();
     }
 
     public class Component : Object
@@ -95,7 +65,6 @@ namespace UnityEngine
         public GameObject gameObject => m_go;
         public Transform transform => m_go?.transform;
         public override string name { get => m_go?.name; set { if (m_go != null) m_go.name = value; } }
-        public string tag { get => m_go.tag; set => m_go.tag = value; }
         public bool CompareTag(string t) => m_go.CompareTag(t);
 
         public T GetComponent<T>() => m_go.GetComponent<T>();
@@ -105,9 +74,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive) => m_go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => m_go.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_go.GetComponentsInChildren<T>(includeInactive);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => m_go.GetComponentsInChildren(includeInactive, results);
         public T GetComponentInParent<T>() => m_go.GetComponentInParent<T>();
-        public T GetComponentInParent<T>(bool includeInactive) => m_go.GetComponentInParent<T>(includeInactive);
     }
 
     public class Behaviour : Component

@@ -16,7 +16,7 @@ namespace UnityEngine
         static readonly List<GameObject> s_roots = new List<GameObject>();
         static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
         static readonly List<MonoBehaviour> s_startQueue = new List<MonoBehaviour>();
-        static readonly List<(Object obj, float time)> s_destroyQueue = new List<(Object, float)>();
+        static readonly List<Object> s_destroyQueue = new List<Object>();
 
         public static bool IsQuitting { get; internal set; }
         public static IReadOnlyList<GameObject> RootObjects => s_roots.Where(r => !r.m_destroyed).ToList();
@@ -25,7 +25,7 @@ namespace UnityEngine
         internal static void RemoveRoot(GameObject go) => s_roots.Remove(go);
         internal static void Register(MonoBehaviour mb) { if (!s_behaviours.Contains(mb)) s_behaviours.Add(mb); }
         internal static void QueueStart(MonoBehaviour mb) => s_startQueue.Add(mb);
-        internal static void ScheduleDestroy(Object obj, float time) => s_destroyQueue.Add((obj, time));
+        internal static void ScheduleDestroy(Object obj) => s_destroyQueue.Add(obj);
 
         static readonly List<(AsyncOperation op, Func<bool> ready)> s_ops = new List<(AsyncOperation, Func<bool>)>();
 
@@ -80,9 +80,9 @@ namespace UnityEngine
 
         internal static void RunDestroys()
         {
-            var due = s_destroyQueue.Where(d => d.time <= Time.time).ToList();
-            s_destroyQueue.RemoveAll(d => d.time <= Time.time);
-            foreach (var d in due) Object.DestroyNow(d.obj);
+            var due = s_destroyQueue.ToArray();
+            s_destroyQueue.Clear();
+            foreach (var d in due) Object.DestroyNow(d);
         }
 
         /// Destroys every root object not kept by DontDestroyOnLoad (a scene change).

@@ -10,12 +10,6 @@ namespace UnityEngine.SceneManagement
     {
         internal string m_name;
         public string name => m_name;
-        public bool isLoaded => m_name != null;
-        public bool IsValid() => m_name != null;
-        public static bool operator ==(Scene a, Scene b) => a.m_name == b.m_name;
-        public static bool operator !=(Scene a, Scene b) => a.m_name != b.m_name;
-        public override bool Equals(object o) => o is Scene s && s == this;
-        public override int GetHashCode() => m_name?.GetHashCode() ?? 0;
     }
 
     public static class SceneManager
@@ -32,8 +26,7 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => s_active;
 
         /// Loads at the end of the current frame (Unity loads a LoadScene call on the next frame too).
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName, mode);
+        public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
@@ -49,7 +42,6 @@ namespace UnityEngine.SceneManagement
         {
             if (s_pending == null) return;
             var (name, op) = s_pending.Value;
-            if (!op.allowSceneActivation) { op.progress = 0.9f; return; }
             s_pending = null;
             LoadNow(name);
             op.SetDone();
@@ -58,7 +50,6 @@ namespace UnityEngine.SceneManagement
         /// Loads a scene right away (the start uses it for the first scene).
         public static void LoadNow(string name)
         {
-            var old = s_active;
             PlayerLoop.DestroySceneObjects();
             s_active = new Scene { m_name = name };
             s_scenes[IndexOf(name)].build();

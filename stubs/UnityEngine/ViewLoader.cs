@@ -8,12 +8,17 @@
 //             Children keep the order in which their paths first appear.
 //   Component a component type's name (client types, UI types, engine types; a full name if ambiguous).
 //             Every object has a RectTransform.
-//   value     a number, true/false, an enum member name, text (bare, or "quoted" to hold , ( ) or leading spaces,
-//             with \" and \\ and \n escapes), `(1, 2)` a struct such as Vector2/Color (its fields in order), `@PATH` an object of this view (the GameObject, its transform, or
-//             the component of the field's type on it), `[v, v, ...]` a List<T> or array, or otherwise, for a
-//             field of an asset type (Sprite, Font, Material ...), the name of another asset of the same bundle.
-//   Fields    public or [SerializeField] fields, or settable properties, of the component.
-// Blank lines and lines starting with '#' are skipped.
+//   value     a number; true/false; an enum member name; text, bare or "quoted" (to hold , ( ) [ ] or edge
+//             spaces; \" \\ \n escapes); (1, 2) a struct such as Vector2 or Color, its fields in order;
+//             @PATH an object of this view (the GameObject, or the component of the field's type on it);
+//             [v, v, ...] a List<T> or array; or, for a field of an asset type (Sprite, Font, Material ...),
+//             the name of another asset of the same bundle (a blank placeholder if no file has that name).
+//   Field     a public or [SerializeField] field, or a settable property, of the component.
+// Blank lines and lines starting with '#' are skipped. Example:
+//     .: BtnGroup
+//     CloseBtn: Button
+//     !Btns/BtnItem: Button, Image(sprite=btn_bg.png)
+//     Btns/BtnItem/Label: Text(text="OK")
 using System;
 using System.Collections;
 using System.Collections.Generic;
