@@ -74,6 +74,8 @@ public class ConfigMgr : MgrSingleton<ConfigMgr>
     /// </summary>
     private void Awake()
     {
+        // 注册配置表的MessagePack格式化器（GeneratedMessagePackResolver），其余类型用标准解析器
+        MessagePackSerializer.DefaultOptions = MessagePackSerializerOptions.Standard.WithResolver(MessagePack.Resolvers.CompositeResolver.Create(GeneratedMessagePackResolver.Instance, MessagePack.Resolvers.StandardResolver.Instance));
         StartCoroutine(InitConfigRun());
     }
 

@@ -47,6 +47,7 @@ public class NetMgr : MgrSingleton<NetMgr>
     /// Milliseconds, compared against the measured HEAD round-trip time.
     /// </summary>
     private float BestPing = 10f;
+    private static string m_BalanceServer = "";
     /// <summary>
     /// The PC, Android and iOS branches apply the same rule. The Test channel uses the inside
     /// server in Debug and the outside server otherwise. Origin always uses the outside server. Any
@@ -56,6 +57,7 @@ public class NetMgr : MgrSingleton<NetMgr>
     {
         get
         {
+            if (m_BalanceServer != "") return m_BalanceServer;
             if (Environment.Platform == EPlatform.PC)
             {
                 switch (Environment.Channel)
@@ -113,7 +115,7 @@ public class NetMgr : MgrSingleton<NetMgr>
 
             return TEST_INSIDE_SERVER;
         }
-        set { NetMgr.Balance_Server = value; }
+        set { m_BalanceServer = value; }
     }
 
     public void GetProgVersion(string account, Action<string> callback)
@@ -918,7 +920,7 @@ public class NetMgr : MgrSingleton<NetMgr>
         // sent back to the Logo scene.
         if (TimeUtility.GetTimeDistance(GetGateServerTime(), (long)obj[0]) < 1)
         {
-            DisconnectFight();
+            DisconnectGate();
             MgrSingleton<UIMgr>.Instance.CloseUI(EUI.ToppingMessage, false);
             MgrSingleton<UIMgr>.Instance.PopMessage("服务器已关闭，详情请查看公告。", () =>
             {
@@ -1985,7 +1987,7 @@ public class NetMgr : MgrSingleton<NetMgr>
             TimeUtility.GetTimeText(TimeUtility.GetTimeDistance(GetFightServerTime(), (long)obj[0]) * 1000)));
         if (TimeUtility.GetTimeDistance(GetFightServerTime(), (long)obj[0]) < 1)
         {
-            DisconnectGate();
+            DisconnectFight();
             MgrSingleton<UIMgr>.Instance.CloseUI(EUI.ToppingMessage, false);
             MgrSingleton<UIMgr>.Instance.PopMessage("服务器已关闭，详情请查看公告。", () =>
             {
@@ -2431,6 +2433,8 @@ public class NetMgr : MgrSingleton<NetMgr>
     /// </summary>
     private void Awake()
     {
+        string arg = CommandLineUtility.GetCommandLineArg("-BalanceServer");
+        if (arg != "") Balance_Server = arg;
         MgrSingleton<GameFrame>.Instance.MgrInitFinished();
         CurrentConnect = ENetConnectType.NotLogin;
         SpaceLineTime = 0;

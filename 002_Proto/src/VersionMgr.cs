@@ -54,6 +54,8 @@ public class VersionMgr : MgrSingleton<VersionMgr>
         //检查环境信息
 
             OssPath = $"https://dl.fenrilia.com/{Environment.Channel}/{Environment.RunMode}/{Environment.Platform}";
+            string arg = CommandLineUtility.GetCommandLineArg("-OssPath");
+            if (arg != "") OssPath = arg;
         
     }
 
@@ -212,7 +214,7 @@ public class VersionMgr : MgrSingleton<VersionMgr>
                 ProcessStartInfo startInfo = new ProcessStartInfo
                 {
                     FileName = "\"" + autoUpdatePath + "\"",
-                    Arguments = "/c \"" + url.Replace("\"", "%22") + "\" \"" + gameRootPath + "\"",
+                    Arguments = "\"" + url.Replace("\"", "%22") + "\" \"" + gameRootPath.TrimEnd('\\', '/') + "\"",
                     WorkingDirectory = Path.GetDirectoryName(autoUpdatePath),
                     UseShellExecute = true,
                     CreateNoWindow = false,
@@ -224,7 +226,7 @@ public class VersionMgr : MgrSingleton<VersionMgr>
                 if (process == null)
                 {
                     Log.Error("调用 " + autoUpdatePath + " 失败，process为空");
-                    Log.Error("\"" + autoUpdatePath + "\" /c \"" + url + "\" \"" + gameRootPath + "\"");
+                    Log.Error("\"" + autoUpdatePath + "\" \"" + url + "\" \"" + gameRootPath + "\"");
                 }
 
                 Log.Info("已启动更新工具，即将退出游戏以释放文件占用...");
@@ -558,7 +560,7 @@ public class VersionMgr : MgrSingleton<VersionMgr>
 
                 // 更新当前文件下载进度
 
-                downloaded = (long)(req.downloadProgress * req.downloadedBytes);
+                downloaded = (long)req.downloadedBytes;
                 ctx.downloadedBytes[fileIndex] = downloaded;
                 yield return null;
             }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AssetBundle: a bundle is a FOLDER whose files are its assets.
+// Stand-in for UnityEngine.AssetBundle: a bundle is a FOLDER whose files are its assets (a downloaded bundle: a zip of it).
 //   <root>/<bundle name>/<asset file>      e.g. AssetBundles/PC/Release/ui.prefab.bundle/LoginPanel.prefab
 // LoadAsset(name) finds the file by its name (case-insensitive; with or without extension; a path keeps its file name).
 // By the requested type: GameObject <- a `.prefab` text view (see ViewLoader.cs); TextAsset <- the file's bytes;
@@ -19,12 +19,20 @@ namespace UnityEngine
 
         public static AssetBundle LoadFromFile(string path)
         {
+            string name = Path.GetFileName(path);
+            if (File.Exists(path))
+            {
+                // A downloaded bundle is one file: a zip of the bundle's folder, opened into a temporary folder.
+                string dir = Path.Combine(Path.GetTempPath(), "bundles", Guid.NewGuid().ToString("N"));
+                System.IO.Compression.ZipFile.ExtractToDirectory(path, dir);
+                path = dir;
+            }
             if (!Directory.Exists(path))
             {
                 Debug.LogError($"Unable to open archive file: {path}");
                 return null;
             }
-            return new AssetBundle { m_folder = path, name = Path.GetFileName(path) };
+            return new AssetBundle { m_folder = path, name = name };
         }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path)
         {
