@@ -1,11 +1,11 @@
 // The start: does the Unity player's part for the client. It builds the root objects of each scene that the scripts
 // look up by name, loads the Logo scene and runs the frame loop (real time, targetFrameRate or 60 fps) until the client
 // quits, printing the client's log. Command line (read through the client's CommandLineUtility):
-//   -DataPath <StreamingAssets folder>  -PersistentPath <folder>  -BalanceServer <url>  -OssPath <url>
-// (NetMgr and VersionMgr read the last two themselves). Console, one command a line on stdin:
-//   click PATH | type PATH TEXT | key NAME | wait SECONDS | screen | quit      (end of input quits too)
+//   -DataPath <StreamingAssets folder>  -PersistentPath <folder>  -BalanceServer <url>  -OssPath <url>  -OssBaseUrl <url>
+// (NetMgr, VersionMgr and AliyunUtility read the last three themselves). Console, one command a line on stdin:
+//   click PATH | type PATH TEXT | drag PATH PATH | key NAME | wait SECONDS | screen | quit      (end of input quits too)
 // PATH names an active object under CanvasRoot (then under every root): its name, after any of its parents' names in
-// order, e.g. LoginPanel/LoginBtn.
+// order, e.g. LoginPanel/LoginBtn; PATH#N names the N-th such object (Content/Item(Clone)#2).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -121,8 +121,13 @@ static class Program
                 bool done = go != null && (words[0] == "click" ? UIInput.Click(go) : UIInput.Type(go, words.Length > 2 ? words[2] : ""));
                 if (!done) Console.WriteLine($"[Console] {words[0]} {arg}: " + (go == null ? "no such object" : "nothing happened"));
                 break;
+            case "drag":
+                var from = FindObject(arg);
+                var to = words.Length > 2 ? FindObject(words[2]) : null;
+                if (from == null || to == null || !UIInput.Drag(from, to)) Console.WriteLine($"[Console] drag {arg}: " + (from == null || to == null ? "no such object" : "nothing happened"));
+                break;
             default:
-                Console.WriteLine("[Console] commands: click PATH | type PATH TEXT | key NAME | wait SECONDS | screen | quit");
+                Console.WriteLine("[Console] commands: click PATH | type PATH TEXT | drag PATH PATH | key NAME | wait SECONDS | screen | quit");
                 break;
         }
         return 0;
@@ -134,9 +139,12 @@ static class Program
         return canvas != null ? new[] { canvas } : PlayerLoop.RootObjects.Where(r => r.activeSelf);
     }
 
-    /// The first active object named as PATH's last part whose parents include PATH's other parts, in order.
+    /// The first active object named as PATH's last part whose parents include PATH's other parts, in order
+    /// (PATH#N: the N-th such object, for lists of clones).
     static GameObject FindObject(string path)
     {
+        int hash = path.LastIndexOf('#'), skip = hash > 0 && int.TryParse(path.Substring(hash + 1), out int n) ? n - 1 : 0;
+        if (hash > 0 && skip >= 0) path = path.Substring(0, hash);
         string[] want = path.Replace("(Clone)", "").Split('/', StringSplitOptions.RemoveEmptyEntries);
         foreach (var roots in new[] { Roots(), PlayerLoop.RootObjects })
             foreach (var root in roots)
@@ -146,7 +154,7 @@ static class Program
                     int i = want.Length - 1;
                     if (i < 0 || have[^1] != want[i--]) continue;
                     for (int j = have.Length - 2; j >= 0 && i >= 0; j--) if (have[j] == want[i]) i--;
-                    if (i < 0) return go;
+                    if (i < 0 && skip-- == 0) return go;
                 }
         return null;
     }
@@ -188,6 +196,7 @@ static class Program
                 case Image i: parts.Add("image" + (i.sprite != null ? "=" + i.sprite.name : "") + (i.color.a < 1 ? " alpha=" + i.color.a.ToString("0.##", CultureInfo.InvariantCulture) : "")); break;
                 case Text t: parts.Add($"\"{t.text}\""); break;
                 case TMP_Text t: parts.Add($"\"{t.text}\""); break;
+                case XCharts.Runtime.BaseChart ch: parts.Add("chart " + string.Join(" ", ch.series.Select(x => x.serieName + "=[" + string.Join(",", x.data.Select(d => d.data[1])) + "]"))); break;
             }
         }
         return parts.Count == 0 ? "" : "  " + string.Join("  ", parts);

@@ -7,8 +7,8 @@ using UnityEngine.Networking;
 /// </summary>
 public static class AliyunUtility
 {
-    // OSS桶地址；为空则不上传，直接回调失败
-    public static string OssBaseUrl = "";
+    // OSS桶地址（启动参数 -OssBaseUrl）；为空则不上传，直接回调失败
+    public static string OssBaseUrl = CommandLineUtility.GetCommandLineArg("-OssBaseUrl");
 
     public static void UploadLogFile(string ossPath, string filePath, Action<string> success, Action<string> fail)
     {

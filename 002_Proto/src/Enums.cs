@@ -194,6 +194,8 @@ public enum EFuncID
     Setting,
     Contact,
     ShopCenter,
+    TradePlace,
+    FastBuy,
 }
 
 // 仓库存储类型（ContainerConfig.StorageType；扩容ID = 类型*1000+页数）

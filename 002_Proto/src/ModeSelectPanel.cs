@@ -424,7 +424,7 @@ public class ModeSelectPanel : BaseUI
                             if (matchConfig.EnterItem[i][0] == 1)
                             {
                                 trans.Find("Info/ConditionPart/ItemCondition/Content")
-                                    .GetChild(n).gameObject.SetActive(false);
+                                    .GetChild(n).gameObject.SetActive(true);
                                 trans.Find("Info/ConditionPart/ItemCondition/Content").GetChild(n)
                                     .GetComponent<ItemIcon>()
                                     .SetInfo(
@@ -967,7 +967,7 @@ public class ModeSelectPanel : BaseUI
                 {
                     if (matchConfig.EnterItem[i][0] == 1)
                     {
-                        ItemCondContent.GetChild(n).gameObject.SetActive(false);
+                        ItemCondContent.GetChild(n).gameObject.SetActive(true);
                         ItemCondContent.GetChild(n).GetComponent<ItemIcon>()
                             .SetInfo(
                                 matchConfig.EnterItem[i][1],

@@ -150,7 +150,7 @@ public class NetMgr : MgrSingleton<NetMgr>
         if (Environment.RunMode == ERunMode.Debug)
         {
             // Debug run mode skips latency probing and takes an entry from the list at random.
-            Login_Server = rsp.Auths[UnityEngine.Random.Range(0, rsp.Auths.Count-1)];
+            Login_Server = rsp.Auths[UnityEngine.Random.Range(0, rsp.Auths.Count)];
         }
         else
         {

@@ -203,7 +203,7 @@ public class PropsPanel : BaseUI
                     // A positive distance from gate server time to ExpireTime shows as valid, and
                     // zero or less as expired. This is computed once when the sprite loads and is
                     // not refreshed afterwards.
-                    SafeEquipTime.text = TimeUtility.GetTimeDistance(safeData.ExpireTime, MgrSingleton<NetMgr>.Instance.GetGateServerTime(), ETimeUnit.Second) > 0 ? "有效" : "已过期";
+                    SafeEquipTime.text = TimeUtility.GetTimeDistance(MgrSingleton<NetMgr>.Instance.GetGateServerTime(), safeData.ExpireTime, ETimeUnit.Second) > 0 ? "有效" : "已过期";
                     SafeEquipLock.SetActive(false);
                 }
             });
@@ -350,7 +350,7 @@ public class PropsPanel : BaseUI
                     {
                         SafeEquipIcon.sprite = sprite;
                         SafeEquipIcon.color = Color.white;
-                        SafeEquipTime.text = TimeUtility.GetTimeDistance(data.ExpireTime, MgrSingleton<NetMgr>.Instance.GetGateServerTime(), ETimeUnit.Second) > 0 ? "有效" : "已过期";
+                        SafeEquipTime.text = TimeUtility.GetTimeDistance(MgrSingleton<NetMgr>.Instance.GetGateServerTime(), data.ExpireTime, ETimeUnit.Second) > 0 ? "有效" : "已过期";
                         SafeEquipLock.SetActive(false);
                     }
                 });

@@ -8,9 +8,6 @@ using UnityEngine.UI;
 /// </summary>
 public class SetCountryPanel : BaseUI
 {
-    // 消息码表（Proto/OuterMessageCode.cs）没有 C2L_SetCountry：取 C2L 段末的下一个码
-    private const OuterMessage C2L_SetCountry = (OuterMessage)3027;
-
     private ToggleGroup Countries;
     private ButtonHelper OkBtn;
 
@@ -39,7 +36,7 @@ public class SetCountryPanel : BaseUI
 
         C2L_SetCountry info = new C2L_SetCountry();
         info.Code = country.transform.GetSiblingIndex() + 1;
-        MgrSingleton<NetMgr>.Instance.GateSend(C2L_SetCountry, info);
+        MgrSingleton<NetMgr>.Instance.GateSend(OuterMessage.C2L_SetCountry, info);
         MgrSingleton<DataMgr>.Instance.PlayerData.Country = info.Code;
 
         Log.Info("已选择国家[{0}]，将进入大厅场景", info.Code);

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Proto;
 
-public sealed class Account
+public sealed partial class Account
 {
     public long AccountId;
     public string Name, Password, Platform, Channel;
@@ -14,7 +14,7 @@ public sealed class Account
     public Role Role;
 }
 
-public sealed class Role
+public sealed partial class Role
 {
     public long RoleId;
     public string Name;
@@ -37,7 +37,7 @@ public sealed class Role
 /// <summary>
 /// All state. Callers hold Lock while they read or change it.
 /// </summary>
-public static class GameState
+public static partial class GameState
 {
     public const int ErrToken = 1, ErrAccount = 2, ErrPassword = 3, ErrNoRole = 4, ErrRoleExists = 5, ErrRoleName = 6, ErrNoMatch = 7;
     public const long GateId = 1;
@@ -48,8 +48,8 @@ public static class GameState
     private const int ItemWarehouse = 1, SafeBox = 2;                 // ContainerConfig
     private const int StartItem = 2001, StartItemCount = 5;          // ItemConfig, on the first warehouse page (PageIndex 0) at (0,0)
     private const int StartHero = 1, StartHeroSkin = 101;            // HeroConfig, HeroSkinConfig
-    private static readonly int[] MatchModels = { 1 };               // MatchModelConfig
-    // No cheat cards or cheat-card skins yet: CheatingCardConfig and CheatingCardSkinConfig are empty.
+    private static readonly int[] MatchModels = { 1001, 1002, 1003, 2001 }; // MatchModelConfig: tower 1xxx, treasure 2xxx
+    // Cheat cards: MatchServer.cs StarterCheatCards. No cheat-card skins yet: CheatingCardSkinConfig is empty.
 
     public static readonly object Lock = new object();
     /// <summary>The token /auth_list hands out; the login server wants it in Authorization.</summary>
@@ -121,7 +121,9 @@ public static class GameState
         Role r = new Role { RoleId = ++nextRoleId, Name = name, Cash = StartCash };
         r.Containers.Add(Container(ItemWarehouse, 0, new ItemDetail { Guid = NewGuid(), ItemId = StartItem, Count = StartItemCount, Grid = new GridPosition() }));
         r.Containers.Add(Container(SafeBox, 1));
+        r.CheatCards.AddRange(StarterCheatCards());
         r.Heroes.Add(new HeroInfo { HeroId = StartHero, CurrentSkin = StartHeroSkin, HeroSkins = new List<int> { StartHeroSkin } });
+        HallKit(r);
         foreach (int id in MatchModels)
         {
             r.MatchModels.Add(new MatchModelInfo { MatchId = id, MaxMemberNum = 1, MaxTeamNum = 1, CheatInfo = new List<CheatDetail>(), CurrentHero = StartHero });

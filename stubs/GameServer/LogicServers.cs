@@ -10,9 +10,6 @@ using Proto;
 /// </summary>
 public static class Frames
 {
-    /// <summary>Codes the client sends that Proto.OuterMessage does not name (SetCountryPanel sends 3027).</summary>
-    private static readonly Dictionary<ushort, Type> Unnamed = new Dictionary<ushort, Type> { [3027] = typeof(C2L_SetCountry) };
-
     public static byte[] Make(ProtoObject msg)
     {
         MemoryBuffer buf = new MemoryBuffer();
@@ -27,7 +24,7 @@ public static class Frames
     {
         code = frame.Length < 2 ? 0 : (OuterMessage)BitConverter.ToUInt16(frame, 0);
         Type type = frame.Length < 2 ? null : typeof(ProtoObject).Assembly.GetType("Proto." + code);
-        if (type == null && !Unnamed.TryGetValue((ushort)code, out type))
+        if (type == null)
         {
             return null;
         }
@@ -38,7 +35,7 @@ public static class Frames
     }
 }
 
-public sealed class LogicServers
+public sealed partial class LogicServers
 {
     private readonly KcpServer gate = new KcpServer(Program.GatePort);
     private readonly KcpServer trade = new KcpServer(Program.TradePort);
@@ -236,7 +233,10 @@ public sealed class LogicServers
                 log.Send(new L2C_ApplicationQuit());
                 break;
             default:
-                log.Note("not handled");
+                if (!OnHall(conn, a, msg, log) && !OnMatch(conn, a, msg, log))
+                {
+                    log.Note("not handled");
+                }
                 break;
         }
     }
@@ -265,7 +265,10 @@ public sealed class LogicServers
                 log.Send(new T2C_LoginTrade(), found.Name);
                 break;
             default:
-                log.Note(a == null ? "ignored: not logged in" : "not handled");
+                if (a == null || !OnTradePlace(conn, a, msg, log))
+                {
+                    log.Note(a == null ? "ignored: not logged in" : "not handled");
+                }
                 break;
         }
     }
@@ -287,9 +290,13 @@ public sealed class LogicServers
                 }
                 fightConns[conn] = found;
                 log.Send(new F2C_LoginFight { PlayerId = found.Role.RoleId, GameModel = found.Role.FightMatchModel, ServerNow = Now }, found.Name);
+                OnFightLogin(found, log);
                 break;
             default:
-                log.Note(a == null ? "ignored: not logged in" : "not handled");
+                if (a == null || !OnGame(conn, a, msg, log))
+                {
+                    log.Note(a == null ? "ignored: not logged in" : "not handled");
+                }
                 break;
         }
     }

@@ -5,7 +5,7 @@ using System.Threading;
 
 /// <summary>
 /// GameServer [-Balance 5080] [-Login 5081] [-Gate 5082] [-Trade 5083] [-Fight 5084] [-Cdn 5090] [-CdnRoot folder]
-///            [-FeedbackDir folder] [-ProgVersion x.y.z] [-ResVersion n]
+///            [-FeedbackDir folder] [-ProgVersion x.y.z] [-ResVersion n] [-Oss PORT] [-OssRoot folder]
 /// Standard input: notify ID [PARAMS...] | close [SECONDS] [REASON_ID] | quit. One line is printed per request.
 /// </summary>
 public static class Program
@@ -29,6 +29,7 @@ public static class Program
         ResVersion = Arg("-ResVersion", "1");
 
         HttpServers.Start();
+        OssServer.Start();
         LogicServers logic = new LogicServers();
         Log($"GameServer ready: balance {BalancePort}, login {LoginPort}, gate {GatePort}, trade {TradePort}, fight {FightPort}, " +
             $"cdn {CdnPort} ({CdnRoot}), prog version '{ProgVersion}', res version '{ResVersion}'");

@@ -13,6 +13,7 @@
 //             @PATH an object of this view (the GameObject, or the component of the field's type on it);
 //             [v, v, ...] a List<T> or array; or, for a field of an asset type (Sprite, Font, Material ...),
 //             the name of another asset of the same bundle (a blank placeholder if no file has that name).
+//             Any other class with a constructor from one string is made from the text (TMP_Dropdown.OptionData).
 //   Field     a public or [SerializeField] field, or a settable property, of the component.
 // Blank lines and lines starting with '#' are skipped. Example:
 //     .: BtnGroup
@@ -163,6 +164,8 @@ namespace UnityEngine
             if (type.IsPrimitive || type == typeof(decimal)) return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
             var u = Nullable.GetUnderlyingType(type);
             if (u != null) return text == "null" ? null : Convert(value, u, objects, bundle);
+            var ctor = type.GetConstructor(new[] { typeof(string) });
+            if (ctor != null) return ctor.Invoke(new object[] { text });
             throw new NotSupportedException($"a value of type {type.Name}");
         }
 

@@ -48,6 +48,7 @@ namespace Proto
         C2L_TeamKickMember = 3024,
         C2L_TeamQuit = 3025,
         C2L_WarehouseExpand = 3026,
+        C2L_SetCountry = 3027,
         L2C_AddFriend = 3101,
         L2C_ApplicationQuit = 3102,
         L2C_CashChange = 3103,
