@@ -272,6 +272,9 @@ public class GameFrame : MgrSingleton<GameFrame>
 
             progressCallback?.Invoke(1);
             IsGameInit = true;
+            // With no game managers the coroutine would end inside StartCoroutine, before InitRun is assigned, and the
+            // stale handle would make the next PushGameFrame (back to the hall) a no-op.
+            yield return null;
         }
         else
         {

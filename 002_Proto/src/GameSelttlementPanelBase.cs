@@ -57,6 +57,7 @@ public class GameSelttlementPanelBase : BaseUI
     {
         RoundGroup = transform.Find("Round").GetComponent<CanvasGroup>();
         NextBtn    = RoundGroup.transform.Find("NextBtn").GetComponent<Button>();
+        OutBtn     = RoundGroup.transform.Find("OutBtn")?.GetComponent<Button>();
         FinishBtn  = RoundGroup.transform.Find("FinishBtn")?.GetComponent<Button>();
         Bag        = RoundGroup.transform.Find("Bag/Container")?.GetComponent<ContainerHelper>();
         Safe       = RoundGroup.transform.Find("SafeBox/Container")?.GetComponent<ContainerHelper>();
@@ -132,6 +133,7 @@ public class GameSelttlementPanelBase : BaseUI
     void AddListener()
     {
         NextBtn.onClick.AddListener(OnNextBtnClick);
+        OutBtn?.onClick.AddListener(OnOutBtnClick);
         FinishBtn?.onClick.AddListener(OnFinishBtnClick);
         ExitBtn.onClick.AddListener(OnExitBtnClick);
         MgrSingleton<NetMgr>.Instance.F2C_SetAutoSale_Callback += OnSetAutoSaleCallback;
@@ -141,6 +143,7 @@ public class GameSelttlementPanelBase : BaseUI
     void RemoveListener()
     {
         NextBtn.onClick.RemoveListener(OnNextBtnClick);
+        OutBtn?.onClick.RemoveListener(OnOutBtnClick);
         FinishBtn?.onClick.RemoveListener(OnFinishBtnClick);
         ExitBtn.onClick.RemoveListener(OnExitBtnClick);
         MgrSingleton<NetMgr>.Instance.F2C_SetAutoSale_Callback -= OnSetAutoSaleCallback;

@@ -1,37 +1,14 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using Proto;
 using UnityEngine;
 using Xunit;
 
 /// The rules the hall's jobs rest on, through the client's own managers: DataMgr's containers (what a warehouse view
 /// shows after a move) and its cheat-card strength (what the cheat bag sorts and filters by), with the shipped config.
+[Collection("Engine")]
 public class HallRulesTests
 {
-    static T Manager<T>() where T : MgrSingleton<T>
-    {
-        // Made on an inactive object (no Awake: the other managers are not there) and registered as the instance.
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        T mgr = go.AddComponent<T>();
-        typeof(MgrSingleton<T>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, mgr);
-        return mgr;
-    }
-
-    static HallRulesTests()
-    {
-        Directory.CreateDirectory(Application.persistentDataPath);   // Log writes its file there
-        string bundle = Path.Combine(Here(), "..", "..", "002_Proto", "StreamingAssets", "AssetBundles", "PC", "Release", "config.bundle");
-        var tables = Directory.GetFiles(bundle, "*Category.bytes").ToDictionary(f => Path.GetFileName(f).Replace("Category.bytes", ""), File.ReadAllBytes);
-        typeof(ConfigMgr).GetField("ConfigDataDic", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Manager<ConfigMgr>(), tables);
-        Manager<DataMgr>();
-    }
-
-    static string Here([CallerFilePath] string path = "") => Path.GetDirectoryName(path);
-
     static ContainerDetail Container(string guid, int configId, params ItemDetail[] items)
     {
         return new ContainerDetail { Guid = guid, ConfigId = configId, Items = items.ToList() };
@@ -45,7 +22,7 @@ public class HallRulesTests
     [Fact]
     public void Containers_MoveAnItem_CountOnlyTheWarehouse_AndIgnoreUnknownMoves()
     {
-        DataMgr dm = MgrSingleton<DataMgr>.Instance;
+        DataMgr dm = ClientSetup.NewDataMgr();
         var seen = new List<string>();
         dm.AddContainerAction((guid, _) => seen.Add(guid));
         dm.ModifyContainer("w", Container("w", 1, Item("a", 3001, 1, 0), Item("b", 2001, 5, 1)));   // warehouse page
@@ -72,7 +49,7 @@ public class HallRulesTests
     [Fact]
     public void CheatCards_StrengthIsTheWeightedEffects_AndTheQualityColourFollowsIt()
     {
-        DataMgr dm = MgrSingleton<DataMgr>.Instance;
+        DataMgr dm = ClientSetup.NewDataMgr();
         // CheatingAttributeConfig 1-3: params 0..50, power 100 each (the server's starter cards)
         CheatDetail Card(float a, float b, float c) => new CheatDetail
         {

@@ -42,4 +42,14 @@ public class MessageTests
         Assert.Equal(4, got.Heros[0].CurrentSkin);
         Assert.Equal(new List<int> { 5 }, got.Heros[0].HeroSkins);
     }
+
+    [Fact]
+    public void EncryptUtilityRoundTripsAndHashes()
+    {
+        byte[] secret = EncryptUtility.Encrypt("存档 save");
+        Assert.NotEqual(System.Text.Encoding.UTF8.GetBytes("存档 save"), secret);
+        Assert.Equal("存档 save", EncryptUtility.Decrypt(secret));
+        Assert.Equal("900150983CD24FB0D6963F7D28E17F72", EncryptUtility.CalculateMD5("abc"));
+        Assert.Equal(EncryptUtility.CalculateMD5("a?"), EncryptUtility.CalculateMD5("a存"));
+    }
 }
