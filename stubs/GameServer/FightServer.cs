@@ -43,7 +43,8 @@ public static class Rules
     public const int Boss = 901, SceneId = 1;      // HeroSkinConfig of the stage boss; scene art id
     public const int Skill = 1;                    // SkillConfig
     public const int FuncCard = 200001, PackCard = 400001;  // PokerConfig Type 2 (targets a hand card) and Type 4 (opens a pack)
-    public const int DiscountBuff = 20050;         // BuffConfig: EffectParams[0][0] off every store price and refresh
+    public const int DiscountBuff = 20050;         // BuffConfig: EffectParams[0][0] gold kept back from every cost (the client's rule)
+    public const int BuffValue = 1;                // BuffConfig 20050 and 20016 EffectParams[0][0]: their descriptions' {0}
     public const int BuffPool = 1;                 // BuffRefreshConfig: the buffs offered at a stage start
     public const int BoxA = 1, BoxB = 2, BoxCond = 1;  // BoxConfig, BoxConditionConfig
     public const int PackBox = 3, SafeBox = 2, TempBox = 4;  // ContainerConfig Types 3/2/4
@@ -123,8 +124,8 @@ public sealed partial class LogicServers
     {
         return new List<StoreCardDetail>
         {
-            new StoreCardDetail { Card = Card(Rules.FuncCard), Price = 3, LeftCount = 1 },
-            new StoreCardDetail { Card = Card(Rules.PackCard), Price = 4, LeftCount = 1 },
+            new StoreCardDetail { Card = Card(Rules.FuncCard), Price = 1, LeftCount = 1 },
+            new StoreCardDetail { Card = Card(Rules.PackCard), Price = 2, LeftCount = 1 },
         };
     }
 
@@ -180,10 +181,12 @@ public sealed partial class LogicServers
 
     private static List<BuffInfo> BossBuffs(Match m) => new List<BuffInfo>();
 
-    private static int Discount(Match m) => m.Buffs.Any(b => b.BuffId == Rules.DiscountBuff) ? DiscountValue : 0;
-
-    /// <summary>BuffConfig 20050 EffectParams[0][0].</summary>
-    private const int DiscountValue = 1;
+    /// <summary>
+    /// Whether the role may pay `cost`. Buff 20050 keeps its EffectParams[0][0] back: the client greys every
+    /// cost (play, draw, discard, store card, refresh) unless `money - value >= cost` and shows the cost unchanged,
+    /// so the cost is charged in full and only allowed while that much is kept back.
+    /// </summary>
+    private static bool Afford(Match m, long cost) => m.Money - (m.Buffs.Any(b => b.BuffId == Rules.DiscountBuff) ? Rules.BuffValue : 0) >= cost;
 
     private void SendRoom(Match m, Request log)
     {
@@ -273,7 +276,7 @@ public sealed partial class LogicServers
                 Play(m, req.CardGuids ?? new List<long>(), log);
                 return true;
             case C2F_DrawCard:
-                if (m.Action != 3 || m.Draws <= 0 || m.Hand.Count >= Rules.HandMax || m.Money < Rules.DrawCost || m.Deck.Count == 0)
+                if (m.Action != 3 || m.Draws <= 0 || m.Hand.Count >= Rules.HandMax || !Afford(m, Rules.DrawCost) || m.Deck.Count == 0)
                 {
                     log.Note("refused");
                     return true;
@@ -288,7 +291,7 @@ public sealed partial class LogicServers
                 return true;
             case C2F_DiscardCard req:
                 List<CardInfo> gone = Take(m, req.CardGuids);
-                if (m.Action != 3 || gone == null || m.Discards <= 0 || m.Money < Rules.DiscardCost)
+                if (m.Action != 3 || gone == null || m.Discards <= 0 || !Afford(m, Rules.DiscardCost))
                 {
                     log.Note("refused");
                     return true;
@@ -393,7 +396,7 @@ public sealed partial class LogicServers
                     log.Send(new F2C_BuffSelect { Error = 1, Message = "not offered" }, "not offered");
                     return true;
                 }
-                m.Buffs.Add(new BuffInfo { Guid = Guid(), BuffId = req.BuffId, ExParams = new List<float>(), bCanDelete = 1 });
+                m.Buffs.Add(new BuffInfo { Guid = Guid(), BuffId = req.BuffId, ExParams = new List<float> { Rules.BuffValue }, bCanDelete = 1 });
                 log.Send(new F2C_BuffSelect(), req.BuffId.ToString());
                 SendBuffs(m, log);
                 return true;
@@ -409,7 +412,7 @@ public sealed partial class LogicServers
                 List<int> got = req.RouteIndex == 1 ? new List<int> { Rules.DiscountBuff } : new List<int>();
                 foreach (int id in got)
                 {
-                    m.Buffs.Add(new BuffInfo { Guid = Guid(), BuffId = id, ExParams = new List<float>(), bCanDelete = 1 });
+                    m.Buffs.Add(new BuffInfo { Guid = Guid(), BuffId = id, ExParams = new List<float> { Rules.BuffValue }, bCanDelete = 1 });
                 }
                 m.Money += req.RouteIndex == 1 ? 5 : 10;
                 log.Send(new F2C_LevelRouteSelect { BuffId = got }, "route " + req.RouteIndex);
@@ -425,21 +428,20 @@ public sealed partial class LogicServers
                 SendStore(m, log);
                 return true;
             case C2F_RefreshStore:
-                int cost = Rules.StoreCost - Discount(m);
-                if (m.Money < cost)
+                if (!Afford(m, Rules.StoreCost))
                 {
                     log.Note("refused");
                     return true;
                 }
-                m.Money -= cost;
+                m.Money -= Rules.StoreCost;
                 m.Store = NewStore();
                 SendMoney(m, log);
                 SendStore(m, log);
                 return true;
             case C2F_StoreBuyCard req:
                 StoreCardDetail item = m.Store.FirstOrDefault(s => s.Card.Guid == req.CardGuid);
-                int price = item == null ? 0 : item.Price - Discount(m);
-                if (item == null || item.LeftCount == 0 || m.Money < price || m.Hand.Count >= Rules.HandMax)
+                int price = item == null ? 0 : item.Price;
+                if (item == null || item.LeftCount == 0 || !Afford(m, price) || m.Hand.Count >= Rules.HandMax)
                 {
                     log.Send(new F2C_StoreBuyCard { Error = 1 }, "refused");
                     return true;
@@ -533,7 +535,7 @@ public sealed partial class LogicServers
     private void Play(Match m, List<long> guids, Request log)
     {
         List<CardInfo> cards = Take(m, guids);
-        if (m.Action != 3 || cards == null || m.Plays <= 0 || m.Money < Rules.PutCost)
+        if (m.Action != 3 || cards == null || m.Plays <= 0 || !Afford(m, Rules.PutCost))
         {
             log.Note("refused");
             return;

@@ -16,7 +16,7 @@ public static class HttpServers
         Listen(Program.CdnPort, Cdn);
     }
 
-    private static void Listen(int port, Action<HttpListenerContext> handle)
+    public static void Listen(int port, Action<HttpListenerContext> handle)
     {
         HttpListener listener = new HttpListener();
         listener.Prefixes.Add($"http://127.0.0.1:{port}/");

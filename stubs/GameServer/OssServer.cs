@@ -1,8 +1,6 @@
 // Stand-in for the OSS bucket the client uploads its log to: HTTP PUT {base}/{object path} stores the body under a folder.
 using System;
 using System.IO;
-using System.Net;
-using System.Threading;
 
 /// <summary>
 /// -Oss PORT (0: off) serves http://127.0.0.1:PORT/; an object goes to -OssRoot FOLDER (default: temp/GameServer/oss)
@@ -12,42 +10,28 @@ public static class OssServer
 {
     public static void Start()
     {
-        int port = int.Parse(Arg("-Oss", "0"));
-        string root = Path.GetFullPath(Arg("-OssRoot", Path.Combine(Path.GetTempPath(), "GameServer", "oss")));
+        int port = int.Parse(Program.Arg("-Oss", "0"));
+        string root = Path.GetFullPath(Program.Arg("-OssRoot", Path.Combine(Path.GetTempPath(), "GameServer", "oss")));
         if (port == 0)
         {
             return;
         }
-        HttpListener listener = new HttpListener();
-        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-        listener.Start();
-        new Thread(() =>
+        HttpServers.Listen(port, ctx =>
         {
-            while (true)
+            string file = Path.GetFullPath(Path.Combine(root, Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath).TrimStart('/')));
+            if (ctx.Request.HttpMethod != "PUT" || !file.StartsWith(root + Path.DirectorySeparatorChar, StringComparison.Ordinal))
             {
-                HttpListenerContext ctx = listener.GetContext();
-                string file = Path.GetFullPath(Path.Combine(root, Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath).TrimStart('/')));
-                if (ctx.Request.HttpMethod != "PUT" || !file.StartsWith(root + Path.DirectorySeparatorChar, StringComparison.Ordinal))
-                {
-                    ctx.Response.StatusCode = 400;
-                }
-                else
-                {
-                    Directory.CreateDirectory(Path.GetDirectoryName(file));
-                    using (FileStream f = File.Create(file))
-                    {
-                        ctx.Request.InputStream.CopyTo(f);
-                    }
-                }
-                Program.Log($"[oss] {ctx.Request.HttpMethod} {ctx.Request.Url.AbsolutePath} -> {ctx.Response.StatusCode}{(ctx.Response.StatusCode == 200 ? " " + file : "")}");
-                ctx.Response.Close();
+                ctx.Response.StatusCode = 400;
             }
-        }) { IsBackground = true }.Start();
-    }
-
-    private static string Arg(string name, string def)
-    {
-        string v = CommandLineUtility.GetCommandLineArg(name);
-        return v == "" ? def : v;
+            else
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                using (FileStream f = File.Create(file))
+                {
+                    ctx.Request.InputStream.CopyTo(f);
+                }
+            }
+            Program.Log($"[oss] {ctx.Request.HttpMethod} {ctx.Request.Url.AbsolutePath} -> {ctx.Response.StatusCode}{(ctx.Response.StatusCode == 200 ? " " + file : "")}");
+        });
     }
 }

@@ -69,7 +69,7 @@ public static class Program
         Thread.Sleep(Timeout.Infinite);
     }
 
-    private static string Arg(string name, string def)
+    public static string Arg(string name, string def)
     {
         string v = CommandLineUtility.GetCommandLineArg(name);
         return v == "" ? def : v;

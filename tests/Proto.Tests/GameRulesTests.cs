@@ -7,7 +7,8 @@ using Xunit;
 
 /// The rules the Game scene's jobs rest on, through the client's classes: CardUtility's hand evaluation with the
 /// preview's scoring (PokerScoreConfig chip + each scoring card's PokerConfig chip, x Mulpty, as
-/// GameControlStableBase.ShowSelectCardCalc adds them), the buff lookup the store's discount reads, and DataMgr's
+/// GameControlStableBase.ShowSelectCardCalc adds them), the buff lookup every cost check reads (buff 20050 keeps its
+/// first parameter back from the money: `money - value >= cost`), and DataMgr's
 /// container moves in a match.
 [Collection("Engine")]
 public class GameRulesTests
@@ -34,7 +35,7 @@ public class GameRulesTests
     }
 
     [Fact]
-    public void StoreDiscount_Buff20050_IsSeenOnceTheServerListsIt_AndIsWorthItsFirstParameter()
+    public void CostReserve_Buff20050_IsSeenOnceTheServerListsIt_AndIsWorthItsFirstParameter()
     {
         DataMgr data = ClientSetup.NewDataMgr();
         data.ModifyGameBuff(new F2C_NotifyBuffList { Buffs = new List<BuffInfo>() });

@@ -48,6 +48,7 @@ public class HallTests
         Assert.Contains("Text  \"4<color=#A8ABBE>/5</color>\"", screen);   // 4 of 5 left
 
         c.Send("click Content/Goods(Clone)#2");                              // the old watch: 20000
+        c.Send("wait 0.6");                                                  // past the buy button's cooldown
         c.Send("click BuyBtn");
         s.Server.WaitFor("C2L_ShopBuyItem -> L2C_ShopBuyItem(not enough cash)");
         c.WaitFor("购买商品失败, 错误码: 41");
