@@ -223,13 +223,11 @@ public class TradeTests
             c.Send("click PricePage/BuyBtn");
             s.Server.WaitFor($"T2C_TradeBuy(1 x 2001 at 1, seq {i})");
             s.Server.WaitFor("C2T_TradeGetItemDetail", times: i + 1);
-            c.Send("wait 0.1");
+            c.Send("wait 0.5");                                    // past the buy button's cooldown
         }
         s.Server.WaitFor("seq 20) (gate lim: cash 9760, containers)");   // 20 x (1 + 11)
         c.Send("click PricePage/BuyBtn");                          // the 21st: refused by the client
-        c.Send("wait 0.3");
-        string screen = c.Screen();
-        Assert.Contains("购买订单数量已达到最大限制", screen);
+        string screen = c.ScreenShows("购买订单数量已达到最大限制");
         Assert.Contains("Count  \"20/20\"", screen);
         Assert.Equal(20, s.Server.Count("C2T_TradeBuy ->"));
         c.Send("quit");
