@@ -40,7 +40,7 @@ public class GameTests
         using var s = new Stand();
         Proc c = NewRoleInHall(s, NewDir(), "tom", "Tom001");
         EnterMatch(s, c, "Mode1", "HeroSelect/SelectBtn");
-        string screen = c.Screen();
+        string screen = c.ScreenShows("GameTowerNormalBackground(Clone)");
         Assert.Contains("GameTowerNormalBackground(Clone)", screen);
         Assert.Contains("GameTowerBattleBackground(Clone)", screen);
         Assert.Contains("Text  \"5/8\"", screen);                  // hand
@@ -53,7 +53,7 @@ public class GameTests
         s.Server.WaitFor("tom C2F_DrawCard -> F2C_CardChange(hand 6) F2C_CardPoolChange F2C_MoneyChange(9) F2C_OperateCountChange(3/2/3)");
         c.Send("wait 0.3");
         Select(c, 0, 1, 2, 3, 4, 5);
-        screen = c.Screen();
+        screen = c.ScreenShows("Name  \"两对1级\"");
         Assert.Contains("Name  \"两对1级\"", screen);
         Assert.Contains("Value  \"57\"", screen);                  // 15 + 11 + 11 + 10 + 10 (PokerScoreConfig + chips)
         Assert.Contains("Value  \"3\"", screen);
@@ -61,13 +61,13 @@ public class GameTests
 
         // Keep Q Q (slots 4 and 5) and discard them: two new cards come from the deck.
         Select(c, 0, 1, 2, 3, 5);
-        Assert.Contains("Name  \"一对1级\"", c.Screen());
+        c.ScreenShows("Name  \"一对1级\"");
         Click(c, "DestroyCardBtn");
         s.Server.WaitFor("tom C2F_DiscardCard -> F2C_CardChange(hand 6) F2C_CardPoolChange F2C_MoneyChange(8) F2C_OperateCountChange(3/2/2)");
 
         // Sorting by suit puts the spades first; the choice is saved.
         Click(c, "SortBtn");
-        screen = c.Screen();
+        screen = c.ScreenShows("Text  \"按花色\"");
         Assert.Contains("Text  \"按花色\"", screen);
         Assert.Matches("Face  image=card_100414(.|\n)*Face  image=card_100413(.|\n)*Face  image=card_100411(.|\n)*Face  image=card_100314", screen);
 
@@ -80,7 +80,7 @@ public class GameTests
         s.Server.WaitFor("tom C2F_NextStage -> F2C_RoomStatueSync(level 2, action 3) F2C_OperateCountChange(3/3/3) F2C_BuffInfo");
         c.WaitFor("打开UI：[GameBuffSelectWindow]");
         c.Send("wait 0.5");
-        screen = c.Screen();
+        screen = c.ScreenShows("Icon  image=buff_icon_20050");
         Assert.Contains("Icon  image=buff_icon_20050", screen);
         Assert.Contains("Stage  \"关卡-2\"", screen);
         Click(c, "Item/SelectBtn");
@@ -142,7 +142,7 @@ public class GameTests
         Click(c, "Win/MultiGroup/Quality/Q2");
         s.Server.WaitFor("tia C2F_SetAutoSale -> F2C_SetAutoSale(2)");
         c.Send("wait 0.3");
-        Assert.Contains("Q2  image  button\n                Select  image", c.Screen());
+        c.ScreenShows("Q2  image  button\n                Select  image");
         Click(c, "Final/ExitBtn");
         s.Server.WaitFor("tia C2F_ReadyExitGame -> F2C_ReadyExitGame");
         s.Server.WaitFor("L2C_CashChange(10050)");
@@ -199,7 +199,7 @@ public class GameTests
         Click(c, "UseCardBtn");
         s.Server.WaitFor("sam C2F_PlayCard -> F2C_CardChange(hand 6) F2C_CardPoolChange F2C_MoneyChange(3) F2C_OperateCountChange(2/3/3) F2C_CardSelect(pack)");
         Opened(c, "GamePacketSelectWindow");
-        screen = c.Screen();
+        screen = c.ScreenShows("Title  \"从三张牌中选一张。\"");
         Assert.Contains("Title  \"从三张牌中选一张。\"", screen);
         Assert.Matches("Face  image=card_100114(.|\n)*Face  image=card_100113(.|\n)*Face  image=card_100112(.|\n)*CancelBtn", screen);
         Click(c, "Item(Clone)/SelectBtn");
@@ -211,7 +211,7 @@ public class GameTests
         s.Server.WaitFor("F2C_MoneyChange(1) F2C_OperateCountChange(1/3/3) F2C_EffectTargetCardSelect(effect targets)");
         Opened(c, "GameCardSelectWindow");
         Click(c, "Frame/Content/Card");
-        screen = c.Screen();
+        screen = c.ScreenShows("Title  \"功能牌\"");
         Assert.Contains("Title  \"功能牌\"", screen);
         Assert.Contains("Count  \"已选 1/1\"", screen);
         Assert.Matches("Face  image=card_100414\n +Select  image", screen);

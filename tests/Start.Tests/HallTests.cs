@@ -53,7 +53,7 @@ public class HallTests
         s.Server.WaitFor("C2L_ShopBuyItem -> L2C_ShopBuyItem(not enough cash)");
         c.WaitFor("购买商品失败, 错误码: 41");
         s.Server.WaitFor("L2C_ShopItemList(2 goods)", times: 2);             // the panel reloads the list
-        Assert.Contains("Value  \"9920\"", c.Screen());
+        c.ScreenShows("Value  \"9920\"");
     }
 
     [Fact]
@@ -66,7 +66,7 @@ public class HallTests
         c.Send("click CurioBtn");
         s.Server.WaitFor("C2L_LotteryInfo -> L2C_LotteryInfo");
         c.Send("wait 0.3");
-        Assert.Contains("TeenBtn  image  button\n          Price  \"<sprite=1001> 900\"", c.Screen());
+        c.ScreenShows("TeenBtn  image  button\n          Price  \"<sprite=1001> 900\"");
         c.Send("click TeenBtn");
         s.Server.WaitFor("L2C_CashChange(9100)");
         Opened(c, "ShopLotteryResultPanel");
@@ -124,9 +124,9 @@ public class HallTests
         Opened(c, "WarehousePanel");
         c.Send("click CheatBtn");
         Opened(c, "CheatCardPanel");
-        Assert.Contains("Count  \"库存上限: 4/<color=#727A9E>100</color>\"", c.Screen());
+        c.ScreenShows("Count  \"库存上限: 4/<color=#727A9E>100</color>\"");
         c.Send("type MinInput 120");                                         // powers 150, 140, 80, 30
-        string screen = c.Screen();
+        string screen = c.ScreenShows("Card2");
         Assert.Contains("Card2", screen);
         Assert.DoesNotContain("Card3", screen);
         Assert.Contains("Card1\n              CheatCard", screen);
@@ -136,7 +136,7 @@ public class HallTests
         Opened(c, "CheatCardDetailWindow");
         c.Send("click BuildBtn");
         Opened(c, "CheatCardBuildPanel");
-        Assert.Contains("Text  \"<sprite=0> <color=#ffffff>100</color>\"", c.Screen());
+        c.ScreenShows("Text  \"<sprite=0> <color=#ffffff>100</color>\"");
         c.Send("click FreshBtn");
         s.Server.WaitFor("C2L_CheatAttrRefresh -> L2C_CheatAttrRefresh(");
         s.Server.WaitFor("L2C_CashChange(9900)");
@@ -162,12 +162,12 @@ public class HallTests
         Opened(c, "WarehousePanel");
         c.Send("click PropsBtn");
         Opened(c, "PropsPanel");
-        Assert.Contains("Time  \"有效\"", c.Screen());                      // safe box 2: 7 days left
+        c.ScreenShows("Time  \"有效\"");                      // safe box 2: 7 days left
 
         c.Send("click SafeBox/EquipBtn");
         Opened(c, "SafeBoxSelectWindow");
         c.Send("click Content/Box(Clone)#2");                                // safe box 21
-        Assert.Contains("Time  \"有效期: <color=#FDE8C2>29天23小时59分钟</color>\"", c.Screen());
+        c.ScreenShows("Time  \"有效期: <color=#FDE8C2>29天23小时59分钟</color>\"");
         c.Send("click Frame/EquipBtn");
         s.Server.WaitFor("C2L_ContainerEquip -> L2C_ContainerInfo(2 container(s))");
         c.Send("key Escape");
@@ -278,6 +278,7 @@ public class HallTests
         c.Send("click CommitBtn");
         c.ScreenShows("请具体描述一下您遇到的问题,至少10个字符");
         c.Send("type Describe/Input The shop button does nothing");
+        c.Send("wait 0.5");                                                  // past the button's cooldown
         c.Send("click CommitBtn");
         s.Server.WaitFor("[oss] PUT /bucket/");
         s.Server.WaitFor("POST /feedback");

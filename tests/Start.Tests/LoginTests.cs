@@ -26,7 +26,7 @@ public class LoginTests
         s.Server.WaitFor("C2G_LoginGate -> G2C_LoginGate(alice, no role)");
 
         c.Send("type NameInput abc");
-        string screen = c.Screen();
+        string screen = c.ScreenShows("Tips  \"***昵称长度为4~12位***\"");
         Assert.Contains("Tips  \"***昵称长度为4~12位***\"", screen);
         Assert.Contains("OKBtn  image alpha=0.5  button", screen); // gray
         c.Send("type NameInput Alice1");
@@ -37,7 +37,7 @@ public class LoginTests
         c.Send("click Window/OKBtn");
         s.Server.WaitFor("alice C2L_SetCountry -> L2C_SetCountry(2)");
         c.WaitFor("关闭UI：[LoadStable]");
-        screen = c.Screen();
+        screen = c.ScreenShows("scene=Hall");
         Assert.Contains("scene=Hall", screen);
         Assert.Contains("HallStable(Clone)", screen);
         Assert.Contains("Name  \"Alice1\"", screen);

@@ -26,13 +26,13 @@ public class MatchTests
         using var s = new Stand();
         Proc c = NewRoleInHall(s, NewDir(), "mia", "Mia001");
         OpenModes(c);
-        string screen = c.Screen();
+        string screen = c.ScreenShows("Text  \"爬塔·普通\"");
         Assert.Contains("Text  \"爬塔·普通\"", screen);
         Assert.Contains("Text  \"夺宝·普通\"", screen);
         Assert.DoesNotContain("SubBtn", screen);
 
         Click(c, "Mode1/AddBtn");
-        screen = c.Screen();
+        screen = c.ScreenShows("Text  \"爬塔·困难\"");
         Assert.Contains("Text  \"爬塔·困难\"", screen);
         Assert.Contains("Rule  \"<color=#FFFCEE>5</color>/<color=#99A3BD>3</color>\"", screen);
         Assert.Contains("Text  \"作弊牌能力值达到<color=#C1405E>0</color>/200\"", screen);
@@ -40,13 +40,13 @@ public class MatchTests
         Click(c, "Mode1/AddBtn");
         Click(c, "Mode1/StartBtn");
         c.WaitFor("打开UI：[PopWindow]");
-        Assert.Contains("Content  \"道具[2001]数量为[5]，不足条件需要的数量[6]\"", c.Screen());
+        c.ScreenShows("Content  \"道具[2001]数量为[5]，不足条件需要的数量[6]\"");
         Click(c, "Btns/OKBtn");
 
         Click(c, "Mode1/SubBtn");
         Click(c, "Mode1/StartBtn");
         c.WaitFor("打开UI：[PopWindow]", times: 2);
-        Assert.Contains("Content  \"当前作弊牌分数不满足，请调整作弊牌后再进行当前难度\"", c.Screen());
+        c.ScreenShows("Content  \"当前作弊牌分数不满足，请调整作弊牌后再进行当前难度\"");
         Assert.DoesNotContain("C2L_TeamCreate", s.Server.Output);
     }
 
@@ -61,7 +61,7 @@ public class MatchTests
         c.Send("click Card1");
         s.Server.WaitFor("ned C2L_CheatEquipChange -> L2C_CheatEquipList Sys_MatchModelNotify(1002: 1 card(s))");
         c.Send("wait 0.3");
-        string screen = c.Screen();
+        string screen = c.ScreenShows("Text  \"作弊牌能力值达到<color=#C1405E>150</color>/200\"");
         Assert.Contains("Text  \"作弊牌能力值达到<color=#C1405E>150</color>/200\"", screen);
         Assert.Contains("Count3  \"<color=#D9EAFF>金币</color>: 金币收益提高50.00%\"", screen);
         Click(c, "EquipPart/Frame/StartBtn");
@@ -72,7 +72,7 @@ public class MatchTests
             Click(c, card);
         s.Server.WaitFor("Sys_MatchModelNotify(1002: 3 card(s))");
         c.WaitFor("打开UI：[PopTips]");
-        screen = c.Screen();
+        screen = c.ScreenShows("Content  \"最多选中3张作弊牌\"");
         Assert.Contains("Content  \"最多选中3张作弊牌\"", screen);
         Assert.Contains("Text  \"作弊牌能力值达到<color=#2AFFED>340</color>/200\"", screen);
         Assert.Contains("Slot3  image", screen); // the mode shows its three cards
@@ -97,7 +97,7 @@ public class MatchTests
         s.Server.WaitFor("ola C2L_TeamCreate -> L2C_TeamCreate(team ");
         s.Server.WaitFor("ola C2L_MatchStart -> L2C_MatchStart L2C_HeroSelectList(2001: 1 hero(es))");
         c.Send("wait 0.3");
-        string screen = c.Screen();
+        string screen = c.ScreenShows("Hero1  image  toggle=off");
         Assert.Contains("Hero1  image  toggle=off", screen);
         Assert.Contains("Text  \"剑士·初始\"", screen);
         Assert.Contains("Name  \"斩击\"", screen);

@@ -45,7 +45,7 @@ public class TradeTests
         OpenWindow(c, "SaleBtn", "TradeSaleWindow");
         c.Send("type SalePrice/PriceInput 100");
         c.Send("type SaleCount/CountInput 2");
-        string screen = c.Screen();
+        string screen = c.ScreenShows("Gain  \"200\"");
         Assert.Contains("Gain  \"200\"", screen);
         Assert.Contains("Fee  \"(上架费用:20)\"", screen);     // 10 + ceil(100 * 5%) * 2
 
@@ -53,7 +53,7 @@ public class TradeTests
         s.Server.WaitFor("sam C2T_TradeSale -> T2C_TradeSale(2 x 2001 at 100, seq 1) (gate sam: cash 9980, containers)");
         s.Server.WaitFor("C2T_TradeGetItemDetail", times: 2);
         c.Send("wait 0.3");
-        screen = c.Screen();
+        screen = c.ScreenShows("CountInput  image  input=\"3\"");
         Assert.Contains("CountInput  image  input=\"3\"", screen);       // what is left in the warehouse
         Assert.Contains("UnitPrice  \"100\"\n                  Count  \"2\"", screen);   // on offer
         Assert.Contains("Count  \"0/2\"\n                  UnitPrice  \"100\"", screen); // own order
@@ -70,7 +70,7 @@ public class TradeTests
         Sell(s, c, 100, 2, 1);
         c.Send("click TradeSaleWindow");
         OpenWindow(c, "BuyBtn", "TradeBuyWindow");
-        string screen = c.Screen();
+        string screen = c.ScreenShows("PriceInput  image  input=\"100\"");
         Assert.Contains("PriceInput  image  input=\"100\"", screen);   // the cheapest offer
         Assert.Contains("Tax  \"(购买税费:15)\"", screen);
 
@@ -79,7 +79,7 @@ public class TradeTests
         s.Server.WaitFor("T2C_TradeBuy(1 x 2001 at 100, seq 2) (gate bob: cash 9965, containers)");
         s.Server.WaitFor("C2T_TradeGetItemDetail", times: 3);
         c.Send("wait 0.3");
-        screen = c.Screen();
+        screen = c.ScreenShows("TradeCount\n          Label  \"成交量\"\n          Text  \"1\"");
         Assert.Contains("TradeCount\n          Label  \"成交量\"\n          Text  \"1\"", screen);
         Assert.Contains("UnitPrice  \"100\"\n                  Count  \"1\"", screen);
 
@@ -87,7 +87,7 @@ public class TradeTests
         c.Send("type BuyCount/CountInput 999");
         c.Send("click PricePage/BuyBtn");
         c.Send("wait 0.5");
-        Assert.Contains("Cost  \"99899999001\"", c.Screen());      // with the tax far above the cash: nothing sent
+        c.ScreenShows("Cost  \"99899999001\"");      // with the tax far above the cash: nothing sent
         Assert.Equal(1, s.Server.Count("C2T_TradeBuy ->"));
     }
 
@@ -105,10 +105,11 @@ public class TradeTests
         c.Send("click PricePage/BuyBtn");                       // 1 at 100
         s.Server.WaitFor("-> T2C_TradeBuy(", times: 1);
         c.Send("type BuyPrice/PriceInput 50");
+        c.Send("wait 0.5");                                     // past the buy button's cooldown
         c.Send("click PricePage/BuyBtn");
         s.Server.WaitFor("-> T2C_TradeBuy(", times: 2);
         c.Send("wait 0.3");
-        string screen = c.Screen();
+        string screen = c.ScreenShows("LineChart  group alpha=1");
         Assert.Contains("LineChart  group alpha=1", screen);     // the history chart is drawn: today 100 to 100
         s.Server.WaitFor("T2C_TradeGetItemDetail(item 2001: 1 traded, today 100-100)");
         c.Send("click TradeBuyWindow");
@@ -116,7 +117,7 @@ public class TradeTests
         c.Send("click TradeHallPage/FreshBtn");
         s.Server.WaitFor("T2C_TradeCompleteRecord(2 records)");
         c.Send("wait 0.3");
-        screen = c.Screen();
+        screen = c.ScreenShows("\"卖出 绷带 ×1，单价 100，共 100\"");
         Assert.Contains("\"卖出 绷带 ×1，单价 100，共 100\"", screen);   // newest first; its own order filled
         Assert.Contains("\"买入 绷带 ×1，单价 100，共 100\"", screen);
         Assert.Contains("TradeState  image=hall_jiaoyihang_biaoqian\n                    Text  \"出售中\"", screen);
@@ -124,12 +125,12 @@ public class TradeTests
         c.Send("type TypeDrop 道具");
         c.Send("type SearchInput 怀表");                          // not among the consumables
         c.Send("wait 0.3");
-        Assert.Contains("没有找到相关物品", c.Screen());
+        c.ScreenShows("没有找到相关物品");
         c.Send("type SearchInput 绷");
         c.Send("click ItemScroll/ItemIcon");
         s.Server.WaitFor("T2C_TradeGetItemPrice(item 2001: 1 sale, 1 buy prices)");
         c.Send("wait 0.3");
-        screen = c.Screen();
+        screen = c.ScreenShows("Icon  image=item_icon_2001");
         Assert.Contains("Icon  image=item_icon_2001", screen);
         Assert.Contains("Title  \"绷带\"", screen);
         Assert.Contains("Sale1\n                Price  \"120\"\n                Count  \"1\"", screen);
@@ -138,7 +139,7 @@ public class TradeTests
         c.Send("click OrderListToggle");
         s.Server.WaitFor("T2C_TradeGetSelfOrderList(2 orders)");
         c.Send("wait 0.3");
-        screen = c.Screen();
+        screen = c.ScreenShows("Count  \"0/1\"\n                    UnitPrice  \"120\"");
         Assert.Contains("Count  \"0/1\"\n                    UnitPrice  \"120\"", screen);
         Assert.Contains("Count  \"0/1\"\n                    UnitPrice  \"50\"", screen);
     }
@@ -157,6 +158,7 @@ public class TradeTests
         c.Send("click TradeSaleWindow");
         OpenWindow(c, "BuyBtn", "TradeBuyWindow");
         c.Send("type BuyPrice/PriceInput 50");
+        c.Send("wait 0.5");                                     // past the buy button's cooldown
         c.Send("click PricePage/BuyBtn");
         s.Server.WaitFor("T2C_TradeBuy(1 x 2001 at 50, seq 4)");
         s.Server.WaitFor("C2T_TradeGetItemDetail", times: 5);
@@ -181,7 +183,7 @@ public class TradeTests
         s.Server.WaitFor("T2C_TradeGetItemPrice(item 2001", times: 2);
         c.Send("wait 0.3");
         OpenWindow(c, "SaleBtn", "TradeSaleWindow");
-        Assert.Contains("CountInput  image  input=\"5\"", c.Screen());
+        c.ScreenShows("CountInput  image  input=\"5\"");
     }
 
     [Fact]
@@ -197,7 +199,7 @@ public class TradeTests
         Opened(c, "FastBuyWindow");
         s.Server.WaitFor("T2C_TradeGetItemPrice(item 2002: 0 sale, 0 buy prices)");
         c.Send("wait 0.3");
-        string screen = c.Screen();
+        string screen = c.ScreenShows("Name  \"绷带\"\n                Price  \"100\"");
         Assert.Contains("Name  \"绷带\"\n                Price  \"100\"", screen);
         Assert.Contains("Name  \"旧怀表\"\n                Price  \"--\"", screen);
         Assert.Contains("Cost  \"100\"\n          Tax  \"15\"", screen);
@@ -217,7 +219,7 @@ public class TradeTests
         OpenBandage(s, c);
         OpenWindow(c, "BuyBtn", "TradeBuyWindow");
         c.Send("type BuyPrice/PriceInput 1");
-        Assert.Contains("Tax  \"(购买税费:11)\"", c.Screen());   // 10 + ceil(1 * 5%)
+        c.ScreenShows("Tax  \"(购买税费:11)\"");   // 10 + ceil(1 * 5%)
         for (int i = 1; i <= 20; i++)
         {
             c.Send("click PricePage/BuyBtn");
