@@ -179,12 +179,12 @@ public enum EChannel
     Local,
 }
 
-// 存档 SCREEN_FULL，与 SettingPanel 的下拉序号一致（默认2：窗口）
+// 存档 SCREEN_FULL，与 SettingPanel 的下拉序号一致（0 全屏，1 无边框窗口，2 窗口）
 public enum EScreenFull
 {
-    FullScreenWindow = 0,
+    WindowMax = 0,
     FullScreenAll = 1,
-    WindowMax = 2,
+    FullScreenWindow = 2,
 }
 
 public enum EFuncID

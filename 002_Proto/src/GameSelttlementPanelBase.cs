@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// End-of-run panel with two stages. The Round group shows the running loot value and the
-/// next/finish buttons. The Final group shows the win, loss or tower result, the auto-salvage
+/// next, evacuate (out) and finish buttons. The Final group shows the win, loss or tower result, the auto-salvage
 /// qualities and the exit button. State decides how exit and quality refresh behave.
 /// </summary>
 public class GameSelttlementPanelBase : BaseUI

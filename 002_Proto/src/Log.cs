@@ -331,13 +331,13 @@ public static class Log
     }
 
     /// <summary>
-    /// Stops the thread, then drains what remains on the caller's thread and appends the FINISH
+    /// Ends the thread's loop and waits for it, then drains what remains on the caller's thread and appends the FINISH
     /// line. Writer is null if DoWrite never ran. Entries logged after this call are only queued.
     /// </summary>
     public static void StopLogWrite()
     {
         RunLogWrite = false;
-        WriteLogThread?.Abort();
+        WriteLogThread?.Join();
         if (LogQueue != null)
         {
             string log = "";

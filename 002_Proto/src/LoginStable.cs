@@ -1,4 +1,4 @@
-// 界面脚本（预制体 Assets/UI/Prefab/Login/LoginStable.prefab），功能待补
+// 登录界面的常驻视图脚本（预制体 Assets/UI/Prefab/Login/LoginStable.prefab）；当前没有代码打开它
 public class LoginStable : BaseUI
 {
 }

@@ -49,6 +49,7 @@ public class NetMgr : MgrSingleton<NetMgr>
     private float BestPing = 10f;
     private static string m_BalanceServer = "";
     /// <summary>
+    /// A value set through the setter (the start's -BalanceServer) overrides the rule below.
     /// The PC, Android and iOS branches apply the same rule. The Test channel uses the inside
     /// server in Debug and the outside server otherwise. Origin always uses the outside server. Any
     /// other channel or platform falls back to the inside server.

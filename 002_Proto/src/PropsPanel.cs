@@ -752,9 +752,9 @@ public class PropsPanel : BaseUI
     // 判断是否存在下一页的扩容配置
     private bool HasNextPageExpansion(EStorageType type)
     {
-        // The id is the storage type's integer value times 1000, plus the current page count, plus
-        // one. For example, a type value of 2 with 3 pages gives 2003.
-        var id = ((int)type * 1000) + GetWarehouseList(type).Count + 1;
+        // The id is the storage type's integer value times 1000, plus the current page count. For
+        // example, a type value of 2 with 3 pages gives 2003.
+        var id = ((int)type * 1000) + GetWarehouseList(type).Count;
         var conf = MgrSingleton<ConfigMgr>.Instance.GetContainerExpansionConfig(id);
         return conf != null;
     }

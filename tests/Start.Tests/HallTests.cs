@@ -212,6 +212,13 @@ public class HallTests
         s.Server.WaitFor("C2L_WarehouseExpand -> L2C_ContainerInfo(1 container(s)) L2C_CashChange(9400)");
         screen = c.ScreenShows("Page2");
         Assert.DoesNotContain("Item_", screen);
+        c.Send("wait 0.5");                                                   // the next page, 1002
+        c.Send("click Item/AddBtn");
+        c.WaitFor("打开UI：[PopWindow]", times: 3);
+        c.Send("wait 0.3");
+        c.Send("click OKBtn");
+        s.Server.WaitFor("C2L_WarehouseExpand -> L2C_ContainerInfo(1 container(s)) L2C_CashChange(7400)");
+        screen = c.ScreenShows("Page3");
         Assert.DoesNotContain("AddBtn", screen);
     }
 
@@ -245,7 +252,7 @@ public class HallTests
         c.Send("click OKBtn");
         Assert.True(c.Exited(10000));
         string prefs = File.ReadAllText(Path.Combine(dir, "PlayerPrefs.txt"));
-        foreach (string saved in new[] { "SCREEN_SIZE\ts\t1600x900", "SCREEN_FPS\ti\t30", "BGM_VOLUME\tf\t0.4", "EFFECT_VOLUME\tf\t0.7" })
+        foreach (string saved in new[] { "SCREEN_FULL\ti\t0", "SCREEN_SIZE\ts\t1600x900", "SCREEN_FPS\ti\t30", "BGM_VOLUME\tf\t0.4", "EFFECT_VOLUME\tf\t0.7" })
         {
             Assert.Contains(saved, prefs);
         }

@@ -170,7 +170,7 @@ public class LoginTests
         File.WriteAllText(Path.Combine(external, "AutoUpdate.dll"), "updater library");
         Directory.CreateDirectory(Path.Combine(persistent, "AutoUpdate"));
         File.WriteAllText(Path.Combine(persistent, "AutoUpdate", "stale.txt"), "old");
-        UnityEngine.Application.dataPath = Path.Combine(root, "PokerBattle_Data");
+        UnityEngine.Application.dataPath = Path.Combine(root, "Game_Data");
         UnityEngine.Application.persistentDataPath = persistent;
         var channel = typeof(Environment).GetField("m_Channel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
         object was = channel.GetValue(null);
@@ -181,6 +181,7 @@ public class LoginTests
             channel.SetValue(null, EChannel.Local);
             Console.SetOut(TextWriter.Synchronized(output));
             var vm = new UnityEngine.GameObject("VersionMgr").AddComponent<VersionMgr>();
+            typeof(VersionMgr).GetField("OssPath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(vm, "http://127.0.0.1:9");
             typeof(VersionMgr).GetField("DownloadProgVersion", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(vm, "1.0.10");
             typeof(VersionMgr).GetMethod("OnVersionFileBreak", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(vm, null);
         }
@@ -194,7 +195,7 @@ public class LoginTests
         Assert.Contains("游戏目录(gameRootPath): " + root + Path.DirectorySeparatorChar, log);
         Assert.Contains("更新工具路径(AutoUpdate.exe)：" + Path.Combine(persistent, "AutoUpdate", "AutoUpdate.exe"), log);
         Assert.Contains("Win32系统异常", log); // the launch was tried
-        Assert.Contains("[OpenURL] https://dl.fenrilia.com/Local/Release/PC/Legend Glitcher_1.0.10.zip", log);
+        Assert.Matches(@"\[OpenURL\] http://127\.0\.0\.1:9/[^/\n]+_1\.0\.10\.zip", log);   // OssPath/<package>_<version>.zip
         Assert.True(UnityEngine.PlayerLoop.IsQuitting);
     }
 
@@ -231,6 +232,8 @@ public class LoginTests
         c.WaitFor("AssetBundles Root Path: " + Path.Combine(dir, "AssetBundles"), 30);
         c.WaitFor("打开UI：[LoginPanel]", 60, 2);
         Assert.DoesNotContain("GET /auth_list", s.Server.Output);
+        // the log of the run before the reboot was drained and closed
+        Assert.Contains(Directory.GetFiles(dir, "*_CatchLog.log"), f => File.ReadAllText(f).Contains("[FINISH]:日志结束"));
     }
 
     [Fact]

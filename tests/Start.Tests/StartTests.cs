@@ -57,7 +57,7 @@ public class StartTests : IDisposable
 
         // the settings window's choice: windowed at the size the first run saved, 30 fps
         string prefs = Path.Combine(dir, "PlayerPrefs.txt");
-        File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("SCREEN_FULL\ti\t2", "SCREEN_FULL\ti\t0") + "SCREEN_FPS\ti\t30\n");
+        File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("SCREEN_FULL\ti\t0", "SCREEN_FULL\ti\t2") + "SCREEN_FPS\ti\t30\n");
         File.WriteAllText(Path.Combine(dir, "Conf.ini"), "InstallPath:first run");
         Assert.Contains("[Screen] 1920x1080 Windowed fps=30 scene=Login", Run(dir));
         Assert.Equal("InstallPath:first run", File.ReadAllText(Path.Combine(dir, "Conf.ini")));

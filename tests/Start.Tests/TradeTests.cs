@@ -190,12 +190,15 @@ public class TradeTests
     public void FastBuy_PricesEachItem_ThenBuysTheBatch()
     {
         using var s = new Stand();
+        Proc seller = NewRoleInHall(s, NewDir(), "sid", "Seller2");
+        OpenBandage(s, seller);
+        OpenWindow(seller, "SaleBtn", "TradeSaleWindow");
+        Sell(s, seller, 100, 2, 1);
+        seller.Send("quit");
+        Assert.True(seller.Exited(20000));
+
         Proc c = NewRoleInHall(s, NewDir(), "fay", "FastBuy1");
-        OpenBandage(s, c);
-        OpenWindow(c, "SaleBtn", "TradeSaleWindow");
-        Sell(s, c, 100, 2, 1);
-        c.Send("click TradeSaleWindow");
-        c.Send("click FastBuyBtn");                              // 2 bandages and 1 old watch
+        c.Send("click FastBuyBtn");                              // in the hall: 2 bandages and 1 old watch
         Opened(c, "FastBuyWindow");
         s.Server.WaitFor("T2C_TradeGetItemPrice(item 2002: 0 sale, 0 buy prices)");
         c.Send("wait 0.3");
@@ -205,8 +208,8 @@ public class TradeTests
         Assert.Contains("Cost  \"100\"\n          Tax  \"15\"", screen);
 
         c.Send("click FastBuyWindow/Frame/BuyBtn");
-        // 10000 - fee 20 - (2 x 100 + tax 20) + 200 for its own sale order
-        s.Server.WaitFor("T2C_TradeBuyBatch(bought [2x2001], not []) (gate fay: cash 9960, containers)");
+        // 10000 - (2 x 100 + tax 20)
+        s.Server.WaitFor("T2C_TradeBuyBatch(bought [2x2001], not []) (gate fay: cash 9780, containers)");
         c.WaitFor("关闭UI：[FastBuyWindow]");
     }
 
