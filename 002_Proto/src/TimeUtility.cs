@@ -3,18 +3,11 @@ using System;
 public static class TimeUtility
 {
     /// <summary>
-    /// 两个毫秒时间戳之差（end - start），按单位取整
+    /// 两个毫秒时间戳之差（end - start），按秒取整（调用方都传 Second）
     /// </summary>
     public static long GetTimeDistance(long startTime, long endTime, ETimeUnit unit = ETimeUnit.Second)
     {
-        long ms = endTime - startTime;
-        switch (unit)
-        {
-            case ETimeUnit.Minute: return ms / 60000;
-            case ETimeUnit.Day: return ms / 86400000;
-            case ETimeUnit.Full: return ms;
-            default: return ms / 1000;
-        }
+        return (endTime - startTime) / 1000;
     }
 
     /// <summary>

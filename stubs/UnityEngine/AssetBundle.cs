@@ -22,9 +22,10 @@ namespace UnityEngine
             string name = Path.GetFileName(path);
             if (File.Exists(path))
             {
-                // A downloaded bundle is one file: a zip of the bundle's folder, opened into a temporary folder.
-                string dir = Path.Combine(Path.GetTempPath(), "bundles", Guid.NewGuid().ToString("N"));
-                System.IO.Compression.ZipFile.ExtractToDirectory(path, dir);
+                // A downloaded bundle is one file: a zip of the bundle's folder, opened into a folder beside it (again when newer).
+                string dir = path + ".unzipped";
+                if (Directory.Exists(dir) && Directory.GetLastWriteTimeUtc(dir) < File.GetLastWriteTimeUtc(path)) Directory.Delete(dir, true);
+                if (!Directory.Exists(dir)) System.IO.Compression.ZipFile.ExtractToDirectory(path, dir);
                 path = dir;
             }
             if (!Directory.Exists(path))
@@ -41,7 +42,6 @@ namespace UnityEngine
             return req;
         }
 
-        public string[] GetAllAssetNames() => Directory.GetFiles(m_folder).Select(Path.GetFileName).ToArray();
         public bool Contains(string name) => FindFile(name) != null;
 
         public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
@@ -69,7 +69,6 @@ namespace UnityEngine
         }
 
         public void Unload(bool unloadAllLoadedObjects) => m_loaded.Clear();
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
 
         string FindFile(string file)
         {
@@ -136,7 +135,6 @@ namespace UnityEngine
     public class AssetBundleRequest : AsyncOperation
     {
         public Object asset { get; internal set; }
-        public Object[] allAssets => asset == null ? new Object[0] : new[] { asset };
     }
 
     /// The list of bundles (see the file format at the top of AssetBundle.cs).
@@ -146,12 +144,5 @@ namespace UnityEngine
         internal AssetBundleManifest(string[] bundles) { m_bundles = bundles; }
         public string[] GetAllAssetBundles() => (string[])m_bundles.Clone();
         public string[] GetAllDependencies(string assetBundleName) => new string[0];
-        public string[] GetDirectDependencies(string assetBundleName) => new string[0];
-        public Hash128 GetAssetBundleHash(string assetBundleName) => default;
-    }
-
-    public struct Hash128
-    {
-        public override string ToString() => "00000000000000000000000000000000";
     }
 }

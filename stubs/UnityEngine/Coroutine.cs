@@ -13,7 +13,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    /// Resumes in the next frame (the stand-in runs one FixedUpdate per frame).
+    /// Resumes in the next frame (not after each fixed step).
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
@@ -68,7 +68,9 @@ namespace UnityEngine
             if (m_isDone) return;
             m_isDone = true;
             var c = m_completed; m_completed = null;
-            c?.Invoke(this);
+            if (c == null) return;
+            foreach (Action<AsyncOperation> a in c.GetInvocationList())
+                try { a(this); } catch (Exception e) { Debug.LogException(e); }
         }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events: UnityAction and UnityEvent (runtime listeners only).
+// Stand-in for UnityEngine.Events: UnityAction and UnityEvent (runtime listeners only; one that throws is logged, as in Unity).
 using System;
 using System.Collections.Generic;
 
@@ -22,7 +22,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => Add(call);
         public void RemoveListener(UnityAction call) => Remove(call);
-        public void Invoke() { foreach (UnityAction d in Calls) d(); }
+        public void Invoke() { foreach (UnityAction d in Calls) try { d(); } catch (Exception e) { Debug.LogException(e); } }
     }
 
     [Serializable]
@@ -30,6 +30,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
         public void RemoveListener(UnityAction<T0> call) => Remove(call);
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> d in Calls) d(arg0); }
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> d in Calls) try { d(arg0); } catch (Exception e) { Debug.LogException(e); } }
     }
 }

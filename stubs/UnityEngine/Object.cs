@@ -15,7 +15,6 @@ namespace UnityEngine
         string m_name = "";
 
         public virtual string name { get => m_name; set => m_name = value; }
-        public int GetInstanceID() => m_id;
         public override int GetHashCode() => m_id;
         public override bool Equals(object other) => other is Object o && this == o;
         public override string ToString() => $"{name} ({GetType().Name})";

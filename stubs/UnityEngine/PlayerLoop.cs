@@ -1,6 +1,7 @@
 // Stand-in for the Unity player's frame loop. The start drives it:
-//   PlayerLoop.RunFrame(deltaTime)  one frame: pending Starts, FixedUpdate, Update, coroutines, LateUpdate,
-//                                   end-of-frame coroutines, due Destroy()s, then a pending scene load.
+//   PlayerLoop.RunFrame(deltaTime)  one frame: pending Starts, FixedUpdate (once per fixedDeltaTime of game time passed),
+//                                   Update, coroutines, LateUpdate, end-of-frame coroutines, due Destroy()s, then a pending
+//                                   scene load.
 //   PlayerLoop.IsQuitting           set by Application.Quit(); the start ends its loop.
 //   PlayerLoop.RootObjects          the root objects of the running scene(s), in creation order (for `screen`, Find).
 //   SceneManager.RegisterScene(name, build)  registers the Action that builds a scene's root objects.
@@ -49,7 +50,7 @@ namespace UnityEngine
             Time.BeginFrame(deltaTime);
             CompleteOperations();
             RunStarts();
-            Call("FixedUpdate");
+            while (Time.NextFixedStep()) Call("FixedUpdate");
             RunStarts();
             Call("Update");
             Coroutine.Tick(false);

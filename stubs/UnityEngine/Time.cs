@@ -12,6 +12,15 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup => (float)s_clock.Elapsed.TotalSeconds;
+        static float s_fixedTime;
+
+        /// Takes the next fixed step if fixed time, one fixedDeltaTime further, is still within this frame's time.
+        internal static bool NextFixedStep()
+        {
+            if (s_fixedTime + fixedDeltaTime > time) return false;
+            s_fixedTime += fixedDeltaTime;
+            return true;
+        }
 
         internal static void BeginFrame(float dt)
         {

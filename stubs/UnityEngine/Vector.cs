@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's value types: Vector2/3/4, Vector2Int/3Int, Color, Color32, Quaternion, Rect, Matrix4x4.
+// Stand-in for UnityEngine's value types: Vector2/3/4, Vector2Int, Color, Quaternion, Rect.
 using System;
 
 namespace UnityEngine

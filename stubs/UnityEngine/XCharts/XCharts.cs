@@ -6,7 +6,7 @@ using UnityEngine.UI;
 namespace XCharts.Runtime
 {
     public enum ThemeType { Default, Light, Dark, Custom }
-    public enum SymbolType { None, Custom, Circle, EmptyCircle, Rect, EmptyRect, Triangle, EmptyTriangle, Diamond, EmptyDiamond, Arrow, EmptyArrow, Plus, Minus }
+    public enum SymbolType { Diamond = 8 }
 
     public class Theme { }
 
