@@ -44,8 +44,8 @@ public static class Rules
     public const int Skill = 1;                    // SkillConfig
     public const int FuncCard = 200001, PackCard = 400001;  // PokerConfig Type 2 (targets a hand card) and Type 4 (opens a pack)
     public const int DiscountBuff = 20050;         // BuffConfig: EffectParams[0][0] gold kept back from every cost (the client's rule)
-    public const int BuffValue = 1;                // BuffConfig 20050 and 20016 EffectParams[0][0]: their descriptions' {0}
-    public const int BuffPool = 1;                 // BuffRefreshConfig: the buffs offered at a stage start
+    public const int BuffValue = 1;                // BuffConfig 20050 EffectParams[0][0]: its description's {0}
+    public const int BuffPool = 1;                 // BuffRefreshConfig: the buff pool route 1 shows
     public const int BoxA = 1, BoxB = 2, BoxCond = 1;  // BoxConfig, BoxConditionConfig
     public const int PackBox = 3, SafeBox = 2, TempBox = 4;  // ContainerConfig Types 3/2/4
     public const int Loot = 2001, LootQuality = 2, LootValue = 50;  // ItemConfig 2001: Quality, RecyclingValue
@@ -387,11 +387,11 @@ public sealed partial class LogicServers
                 }
                 else
                 {
-                    log.Send(new F2C_BuffInfo { Buffs = new List<int> { Rules.DiscountBuff, 20016 } });
+                    log.Send(new F2C_BuffInfo { Buffs = new List<int> { Rules.DiscountBuff } });
                 }
                 return true;
             case C2F_BuffSelect req:
-                if (req.BuffId != Rules.DiscountBuff && req.BuffId != 20016)
+                if (req.BuffId != Rules.DiscountBuff)
                 {
                     log.Send(new F2C_BuffSelect { Error = 1, Message = "not offered" }, "not offered");
                     return true;
@@ -623,7 +623,11 @@ public sealed partial class LogicServers
         }
         m.Over = true;
         log.Send(new F2C_GameFinish { Time = Now });
-        int beat = m.Won ? m.Level : m.Level - 1;
+        // The current level counts once its battle is won and settled (a new stage starts at action 3).
+        int beat = m.Won && m.Action == 9 ? m.Level : m.Level - 1;
+        MatchModelInfo mode = a.Role.MatchModels.Find(x => x.MatchId == m.Model);
+        mode.BestLevel = Math.Max(mode.BestLevel, beat);
+        mode.NearLevel = beat;
         if (!m.Treasure)
         {
             log.Send(new F2C_SelttlementTower { BeatLevel = beat, MostCardModel = 1, MostScoreCardModel = 1, TotalMoney = (int)m.Earned, BuffList = m.Buffs.Select(b => b.BuffId).ToList() },

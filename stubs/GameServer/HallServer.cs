@@ -327,6 +327,9 @@ public sealed partial class LogicServers
                 }
                 r.Cash -= cost;
                 GameState.Reroll(card);
+                // The cash first: the panel sets its reroll button from the cash when the reply comes.
+                log.Send(new L2C_CashChange { Change = new List<long> { -cost }, CurrentCash = new List<long> { r.Cash } }, r.Cash.ToString());
+                cashBefore = r.Cash;
                 log.Send(new L2C_CheatAttrRefresh { CheatInfos = new CheatCardDetail { CardInfo = card, bFlag = 2 } },
                     $"{card.ExEffectParams1.FirstOrDefault()}/{card.ExEffectParams2.FirstOrDefault()}/{card.ExEffectParams3.FirstOrDefault()}");
                 break;

@@ -50,7 +50,8 @@ public static class Program
                         logic.Notify(int.Parse(words[1]), words[2..]);
                         break;
                     case "close":
-                        logic.ServerClose(words.Length > 1 ? int.Parse(words[1]) : 60, words.Length > 2 ? int.Parse(words[2]) : 0);
+                        // The reason by default: LanuagesText 1401001, closing for maintenance in {0}.
+                        logic.ServerClose(words.Length > 1 ? int.Parse(words[1]) : 60, words.Length > 2 ? int.Parse(words[2]) : 1401001);
                         break;
                     case "quit":
                         Log("quit");

@@ -38,10 +38,12 @@ public sealed class TradeBook
 public static partial class GameState
 {
     public const int ErrTradeSeq = 20, ErrTradeLimit = 21, ErrTradeCash = 22, ErrTradeItems = 23, ErrTradeOrder = 24, ErrTradeArgs = 25;
-    // SystemConfig rows as the client ships them (002_Proto/ConfigData/SystemConfig.json): order limits per item,
-    // the sale fee and the buy tax (flat part + percent of the price per unit, rounded up per unit).
-    public const int BuyOrderLimit = 20, SaleOrderLimit = 20;            // 4001, 4002
-    private static readonly int[] SaleFee = { 10, 5 }, BuyTax = { 10, 5 };  // 4003, 4004
+    // SystemConfig rows of the shipped table: order limits per item (4001 buy, 4002 sale), the sale fee (4003) and the
+    // buy tax (4004), each a flat part + percent of the price per unit, rounded up per unit.
+    public static int BuyOrderLimit => Table<SystemConfig>()[4001].Pint[0];
+    public static int SaleOrderLimit => Table<SystemConfig>()[4002].Pint[0];
+    private static int[] SaleFee => Table<SystemConfig>()[4003].Pint;
+    private static int[] BuyTax => Table<SystemConfig>()[4004].Pint;
     public const int HistoryDays = 7, RecordsKept = 20;
     private const int Warehouse = 1, WarehouseWidth = 10, WarehouseHeight = 6;  // ContainerConfig 1
 

@@ -101,6 +101,8 @@ public class GameTests
         s.Server.WaitFor("C2G_LoginGate -> G2C_LoginGate(tom, role Tom001)");
         c.WaitFor("场景加载完成：Hall", times: 2);
         c.ScreenShows("HallStable(Clone)");
+        c.Send("click ModeBtn");
+        Assert.Matches("Best\n +Value  \"2\"\n +Near\n +Value  \"2\"", c.ScreenShows("ChallengePart"));   // the tower's best and last levels
     }
 
     /// Treasure (GameModel 2001): the box tasks, a won battle's loot into the pack, evacuation, auto-sale of quality 2
@@ -244,7 +246,7 @@ public class GameTests
 
     /// Treasure (GameModel 2001): the box tasks skipped, two monsters, one dragged to slot 3, the other destroyed in
     /// its window, the hero's skill (draws a card) and its window; a won battle, then the route choice (route 1: the
-    /// buff 20050 and 5 gold) with its result, and the buff's detail window deleting it.
+    /// buff 20050 and 5 gold) with its result, the buff's detail window deleting it, and a surrender (one level beaten).
     [Fact]
     public void TreasureRound_SkipBoxTask_ArrangeAndDestroyMonsters_HeroSkill_RouteChoice_BuffDelete()
     {
@@ -318,5 +320,13 @@ public class GameTests
         Click(c, "Frame/DestroyBtn");
         s.Server.WaitFor("rob C2F_DeleteBuff -> F2C_BuffRemoved F2C_NotifyBuffList(0 buffs)");
         Assert.DoesNotContain("GameBuffDetailWindow", c.Screen());
+
+        // Surrendered in stage 2, stage 1 won: one level beaten.
+        c.Send("key Escape");
+        Opened(c, "SettingWindow");
+        Click(c, "Frame/SurrenderBtn");
+        Opened(c, "PopWindow");
+        Click(c, "Btns/OKBtn");
+        Assert.Contains("Text  \"1层\"", c.ScreenShows("Final  group alpha=1"));
     }
 }

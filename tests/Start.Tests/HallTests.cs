@@ -138,8 +138,7 @@ public class HallTests
         Opened(c, "CheatCardBuildPanel");
         c.ScreenShows("Text  \"<sprite=0> <color=#ffffff>100</color>\"");
         c.Send("click FreshBtn");
-        s.Server.WaitFor("C2L_CheatAttrRefresh -> L2C_CheatAttrRefresh(");
-        s.Server.WaitFor("L2C_CashChange(9900)");
+        s.Server.WaitFor("C2L_CheatAttrRefresh -> L2C_CashChange(9900) L2C_CheatAttrRefresh(");   // the cash before the reply
         c.Send("key Escape");
         c.WaitFor("关闭UI：[CheatCardBuildPanel]");
 

@@ -122,7 +122,7 @@ public class LoginTests
         c.ScreenShows("Content  \"系统公告：hello\"");
         c.Send("click Btns/OKBtn");
 
-        s.Server.Send("close 4 1401001");
+        s.Server.Send("close 4");                                  // the reason defaults to 1401001
         c.WaitFor("打开UI：[ToppingMessage]");
         Assert.Matches("Content  \"服务器将于00:00:0[0-4]后关闭维护\"", c.ScreenShows("后关闭维护"));
         c.Send("click Btns/OKBtn");
