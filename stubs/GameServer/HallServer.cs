@@ -43,7 +43,7 @@ public static partial class GameState
         return (Dictionary<int, T>)t;
     }
 
-    private static T Row<T>(int id) where T : class
+    public static T Row<T>(int id) where T : class
     {
         return Table<T>().TryGetValue(id, out T row) ? row : null;
     }
@@ -281,12 +281,13 @@ public sealed partial class LogicServers
                 break;
             case C2L_Lottery req:
             {
-                // Draw index 0 gives one item, any other ten, each a random recyclable item.
+                // Draw index 0 gives one item, any other ten, each a random item of the pool (DropConfig) that
+                // MallLotteryConfig's RandomPooling names.
                 L2C_LotteryInfo info = GameState.LotteryInfo(r, req.LotteryType);
                 LotteryDetail d = info.Details.FirstOrDefault(x => x.Index == req.LotteryIndex);
-                List<int> pool = GameState.Table<ItemConfig>().Values.Where(x => x.CanRecycle == 1).Select(x => x.Id).ToList();
-                List<BatchItemInfo> won = Enumerable.Range(0, req.LotteryIndex == 0 ? 1 : 10)
-                    .Select(_ => new BatchItemInfo { ItemId = pool[Random.Shared.Next(pool.Count)], Count = 1 }).ToList();
+                int[] pool = GameState.Row<DropConfig>(GameState.Row<MallLotteryConfig>(req.LotteryType)?.RandomPooling ?? 0)?.ItemId ?? new int[0];
+                List<BatchItemInfo> won = Enumerable.Range(0, pool.Length == 0 ? 0 : req.LotteryIndex == 0 ? 1 : 10)
+                    .Select(_ => new BatchItemInfo { ItemId = pool[Random.Shared.Next(pool.Length)], Count = 1 }).ToList();
                 int error = d == null ? GameState.ErrHallArgs : d.Count < 1 ? GameState.ErrHallLimit : r.Cash < d.Price ? GameState.ErrHallCash
                     : !won.All(x => GameState.AddItems(r, x.ItemId, x.Count, changed)) ? GameState.ErrHallSpace : 0;
                 if (error != 0)

@@ -39,7 +39,8 @@ public static partial class GameState
 {
     public const int ErrTradeSeq = 20, ErrTradeLimit = 21, ErrTradeCash = 22, ErrTradeItems = 23, ErrTradeOrder = 24, ErrTradeArgs = 25;
     // SystemConfig rows of the shipped table: order limits per item (4001 buy, 4002 sale), the sale fee (4003) and the
-    // buy tax (4004), each a flat part + percent of the price per unit, rounded up per unit.
+    // buy tax (4004), each a flat part + percent of the price per unit, rounded up per unit. Both windows send the same
+    // detail request and count every open order of theirs on the item, so each limit counts those too.
     public static int BuyOrderLimit => Table<SystemConfig>()[4001].Pint[0];
     public static int SaleOrderLimit => Table<SystemConfig>()[4002].Pint[0];
     private static int[] SaleFee => Table<SystemConfig>()[4003].Pint;
@@ -338,7 +339,7 @@ public sealed partial class LogicServers
         Role r = a.Role;
         long cost = (long)req.Price * req.Count + GameState.Tax(req.Price, req.Count);
         code = req.Price < 1 || req.Count < 1 ? GameState.ErrTradeArgs
-            : GameState.Book(req.ItemId).Orders.Count(o => o.Owner == a && !o.Sale) >= GameState.BuyOrderLimit ? GameState.ErrTradeLimit
+            : GameState.Book(req.ItemId).Orders.Count(o => o.Owner == a) >= GameState.BuyOrderLimit ? GameState.ErrTradeLimit
             : r.Cash < cost ? GameState.ErrTradeCash : 0;
         if (code != 0)
         {
@@ -355,7 +356,7 @@ public sealed partial class LogicServers
         Role r = a.Role;
         long fee = GameState.Fee(req.Price, req.Count);
         code = req.Price < 1 || req.Count < 1 ? GameState.ErrTradeArgs
-            : GameState.Book(req.ItemId).Orders.Count(o => o.Owner == a && o.Sale) >= GameState.SaleOrderLimit ? GameState.ErrTradeLimit
+            : GameState.Book(req.ItemId).Orders.Count(o => o.Owner == a) >= GameState.SaleOrderLimit ? GameState.ErrTradeLimit
             : GameState.Owned(r, req.ItemId) < req.Count ? GameState.ErrTradeItems
             : r.Cash < fee ? GameState.ErrTradeCash : 0;
         if (code != 0)
