@@ -73,7 +73,7 @@ public class StartTests : IDisposable
         foreach (string mgr in new[] { "ResMgr", "FontMgr", "ShaderMgr", "UIMgr", "DataMgr", "NetMgr", "VersionMgr", "ConfigMgr", "SceneMgr", "SoundMgr", "CameraMgr", "HotKeyMgr" })
             Assert.Contains($"完成加载[{mgr}]系统", output);
         string[] tables = Directory.GetFiles(Path.Combine(InstallRoot, "config.bundle"), "*Category.bytes").Select(f => Path.GetFileName(f).Replace("Category.bytes", "")).ToArray();
-        Assert.Equal(25, tables.Length);
+        Assert.Equal(26, tables.Length);
         foreach (string table in tables) Assert.Contains($"已加载配置[{table}]", output);
         Assert.Contains("SoundMgr常驻音效预加载完成，共3个", output);
         Assert.Contains("打开UI：[LoginPanel]", output);
