@@ -71,6 +71,25 @@ namespace AutoUpdate
                 }
                 Console.WriteLine("[第三步] 文件下载完成！");
 
+                // 清理根目录前先确认ZIP文件可完整读取
+                try
+                {
+                    using (var archive = ZipFile.OpenRead(zipSavePath))
+                    {
+                        foreach (var entry in archive.Entries)
+                        {
+                            using var entryStream = entry.Open();
+                            entryStream.CopyTo(Stream.Null);
+                        }
+                    }
+                }
+                catch (InvalidDataException ex)
+                {
+                    Console.WriteLine($"[第三步] ZIP文件损坏或格式错误 → {ex.Message}");
+                    Console.ReadLine();
+                    return;
+                }
+
                 // 第四步：清理根目录（删文件+删除文件夹，保留External）
                 Console.WriteLine("[第四步] 开始清理根目录（保留External文件夹）...");
                 CleanRootDirectory(rootPath);

@@ -137,7 +137,9 @@ public class UpdaterTests : IDisposable
     [Fact]
     public void DamagedZipIsReported()
     {
+        SeedRoot();
         Assert.Contains("ZIP文件损坏或格式错误", Run(baseUrl + "bad.zip", root));
+        Assert.True(File.Exists(Path.Combine(root, "old.txt")));   // checked before the root is cleaned
     }
 
     [Fact]
