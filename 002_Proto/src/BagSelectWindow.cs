@@ -57,6 +57,18 @@ public class BagSelectWindow : BaseUI
         // Switch-off is allowed while rows are built, so no toggle is forced on. OnBoxItemSelect
         // disables it once a row is picked, so that row cannot be cleared by clicking it again.
         ContentToggleGroup.allowSwitchOff = true;
+        foreach (var old in SafeBoxItemList)
+        {
+            if (old != null)
+            {
+                Destroy(old);
+            }
+        }
+        SafeBoxItemList.Clear();
+        SafeBoxGuidList.Clear();
+        CurrentSelectIndex = -1;
+        CurrentSelectID = 0;
+        CurrentSelectGuid = "";
         var confs = MgrSingleton<ConfigMgr>.Instance.GetContainerConfigsByType(3);
         for (int i = 0; i < confs.Count; i++)
         {
