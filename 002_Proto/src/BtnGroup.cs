@@ -110,8 +110,9 @@ public class BtnGroup : BaseUI
     {
         if (index < BtnList.Count)
         {
-            // Removes only the list entry. The cloned button stays in the hierarchy with its
-            // listener, and later indexes shift down by one.
+            // Destroys the cloned button with its listener and removes the list entry. Later
+            // indexes shift down by one.
+            Destroy(BtnList[index].Obj);
             BtnList.RemoveAt(index);
         }
     }
