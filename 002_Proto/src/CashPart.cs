@@ -71,6 +71,10 @@ public class CashPart : MonoBehaviour
     /// </summary>
     private void OnCashChange(object value)
     {
+        if (MgrSingleton<DataMgr>.Instance.PlayerData.Cash.Count <= (int)MoneyType)
+        {
+            return;
+        }
         Value.text = MgrSingleton<DataMgr>.Instance.PlayerData.Cash[(int)MoneyType].ToString();
     }
 
