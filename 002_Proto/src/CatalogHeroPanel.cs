@@ -174,6 +174,7 @@ public class CatalogHeroPanel : BaseUI
             SelectHero.Find("Select").gameObject.SetActive(false);
         }
         SelectHero = heroTransform;
+        CurrentHeroID = conf.Id;
         SelectHero.Find("Select").gameObject.SetActive(true);
 
         DetailDesc.text = MgrSingleton<ConfigMgr>.Instance.GetStringByConfig(conf.Desc);
@@ -217,14 +218,18 @@ public class CatalogHeroPanel : BaseUI
             SkinItemList[index].SetActive(true);
             MgrSingleton<ResMgr>.Instance.LoadAssetAsync<Sprite>("ui.sprite", $"Assets/UI/Sprite2/Icon/Hero/hero_skin_{skinIdList[index]}.png", sp =>
             {
-                if (sp != null)
+                if (go == null)
                 {
-                    SkinItemList[index].transform.Find("Icon").GetComponent<Image>().sprite = sp;
-                    SkinItemList[index].transform.Find("Icon").GetComponent<Image>().color = Color.white;
-                    SkinItemList[index].transform.Find("Icon").GetComponent<Image>().material = hasSkin ? null : GrayMat;
                     return;
                 }
-                SkinItemList[index].transform.Find("Icon").GetComponent<Image>().color = Color.clear;
+                if (sp != null)
+                {
+                    go.transform.Find("Icon").GetComponent<Image>().sprite = sp;
+                    go.transform.Find("Icon").GetComponent<Image>().color = Color.white;
+                    go.transform.Find("Icon").GetComponent<Image>().material = hasSkin ? null : GrayMat;
+                    return;
+                }
+                go.transform.Find("Icon").GetComponent<Image>().color = Color.clear;
                 Log.Error("加载英雄皮肤Icon图片失败: " + skinIdList[index]);
             });
             SkinItemList[index].transform.Find("Equip").gameObject.SetActive(isCurrent);
@@ -338,6 +343,14 @@ public class CatalogHeroPanel : BaseUI
             {
                 Log.Error("无法加载[{0}]", conf.Id);
                 return;
+            }
+            if (SelectSkin != skinTransform)
+            {
+                return;
+            }
+            for (var i = Model.childCount - 1; i >= 0; --i)
+            {
+                Destroy(Model.GetChild(i).gameObject);
             }
             var model = Instantiate(go, Model);
             model.SetActive(true);
