@@ -120,6 +120,8 @@ public class CheatCardItem : MonoBehaviour, IPointerClickHandler
             {
                 MgrSingleton<ResMgr>.Instance.LoadAssetAsync<Sprite>("ui.sprite", $"Assets/UI/Sprite2/Card/card_cheat_icon_{CheatData.ExEffectConfId1}.png", sprite =>
                 {
+                    if (CheatData != data)
+                        return;
                     if (sprite != null)
                     {
                         AttrObjs[index].gameObject.SetActive(true);
@@ -139,6 +141,8 @@ public class CheatCardItem : MonoBehaviour, IPointerClickHandler
             {
                 MgrSingleton<ResMgr>.Instance.LoadAssetAsync<Sprite>("ui.sprite", $"Assets/UI/Sprite2/Card/card_cheat_icon_{CheatData.ExEffectConfId2}.png", sprite =>
                 {
+                    if (CheatData != data)
+                        return;
                     if (sprite != null)
                     {
                         AttrObjs[index].gameObject.SetActive(true);
@@ -156,6 +160,8 @@ public class CheatCardItem : MonoBehaviour, IPointerClickHandler
             {
                 MgrSingleton<ResMgr>.Instance.LoadAssetAsync<Sprite>("ui.sprite", $"Assets/UI/Sprite2/Card/card_cheat_icon_{CheatData.ExEffectConfId3}.png", sprite =>
                 {
+                    if (CheatData != data)
+                        return;
                     if (sprite != null)
                     {
                         AttrObjs[index].gameObject.SetActive(true);
