@@ -81,8 +81,11 @@ public class CheatCardPanel : BaseUI
             // The index is copied so that each async load callback uses its own button rather than
             // the last loop value.
             int index = i;
-            GameObject obj = GameObject.Instantiate(TypeContent.GetChild(0).gameObject, TypeContent);
-            TypeObjList.Add(obj.GetComponent<ButtonHelper>());
+            if (index >= TypeObjList.Count)
+            {
+                GameObject obj = GameObject.Instantiate(TypeContent.GetChild(0).gameObject, TypeContent);
+                TypeObjList.Add(obj.GetComponent<ButtonHelper>());
+            }
             TypeObjList[index].gameObject.SetActive(true);
             MgrSingleton<ResMgr>.Instance.LoadAssetAsync<Sprite>("ui.sprite", $"Assets/UI/Sprite2/Card/card_cheat_icon_{typeList[index]}.png", (sp) =>
             {
@@ -102,6 +105,8 @@ public class CheatCardPanel : BaseUI
 
         MinScoreInput.text = "0";
         MaxScoreInput.text = "9999";
+        MinScoreNum = 0;
+        MaxScoreNum = 9999;
         for (int i = 0; i < CheatCardObjList.Count; i++)
         {
             CheatCardObjList[i].SetActive(false);
@@ -427,7 +432,12 @@ public class CheatCardPanel : BaseUI
     private void OnMinScoreEditEnd(string str)
     {
         // The minimum score is the inclusive lower bound of the score filter.
-        MinScoreNum = int.Parse(str);
+        if (!int.TryParse(str, out int min))
+        {
+            MinScoreInput.text = MinScoreNum.ToString();
+            return;
+        }
+        MinScoreNum = min;
         PageList[0].GetComponent<Toggle>().SetIsOnWithoutNotify(true);
         PageList[0].GetComponent<ToggleHelper>().OnToggle(true);
     }
@@ -436,13 +446,18 @@ public class CheatCardPanel : BaseUI
     {
         // A maximum below the minimum is raised to the minimum, and the input shows the minimum's
         // text. No refresh runs on this path.
-        if (int.Parse(str) < MinScoreNum)
+        if (!int.TryParse(str, out int max))
+        {
+            MaxScoreInput.text = MaxScoreNum.ToString();
+            return;
+        }
+        if (max < MinScoreNum)
         {
             MaxScoreNum = MinScoreNum;
             MaxScoreInput.text = MinScoreInput.text;
             return;
         }
-        MaxScoreNum = int.Parse(str);
+        MaxScoreNum = max;
         PageList[0].GetComponent<Toggle>().SetIsOnWithoutNotify(true);
         PageList[0].GetComponent<ToggleHelper>().OnToggle(true);
     }
