@@ -93,6 +93,7 @@ public class ContainerItemHelper : MonoBehaviour,IBeginDragHandler,IDragHandler,
         IsItemOnlyShow = isItemOnlyShow;
         
         Info = info;
+        HasPendingGrid = false;
         Config = MgrSingleton<ConfigMgr>.Instance.GetItemConfigByID(info.ItemId);
         SelfRect = GetComponent<RectTransform>();
 
