@@ -187,14 +187,14 @@ public class FastBuyWindow : BaseUI
             item.transform.Find("Price").GetComponent<Text>().text = data.SaleList[0].Price.ToString();
             // Only the first sale entry is used. The amount bought is the smaller of wanted and
             // listed: 5 wanted and 3 listed gives 3.
-            CostCount += data.SaleList[0].Price;
             BatchItemInfo buyInfo = new BatchItemInfo();
             buyInfo.ItemId = data.ItemId;
             buyInfo.Count = System.Math.Min(ItemList.Find(x => x.ItemId == data.ItemId).Count, data.SaleList[0].Count);
+            CostCount += data.SaleList[0].Price * buyInfo.Count;
             NeedBuyItemList.Add(buyInfo);
-            // Tax per item is Pint[0] plus Pint[1] percent of the price, rounded up. With {10, 5}
-            // and price 250 that is 10 + ceil(12.5) = 23.
-            Tax += MgrSingleton<ConfigMgr>.Instance.GetSystemConfig(4004).Pint[0] + Mathf.CeilToInt(data.SaleList[0].Price * MgrSingleton<ConfigMgr>.Instance.GetSystemConfig(4004).Pint[1] / 100.0f);
+            // Tax per item is Pint[0] plus Pint[1] percent of the price, rounded up, for each unit.
+            // With {10, 5}, price 250 and 2 units that is 10 + ceil(12.5) × 2 = 36.
+            Tax += MgrSingleton<ConfigMgr>.Instance.GetSystemConfig(4004).Pint[0] + Mathf.CeilToInt(data.SaleList[0].Price * MgrSingleton<ConfigMgr>.Instance.GetSystemConfig(4004).Pint[1] / 100.0f) * buyInfo.Count;
         }
         else
         {

@@ -205,7 +205,7 @@ public class TradeTests
         string screen = c.ScreenShows("Name  \"绷带\"\n                Price  \"100\"");
         Assert.Contains("Name  \"绷带\"\n                Price  \"100\"", screen);
         Assert.Contains("Name  \"旧怀表\"\n                Price  \"--\"", screen);
-        Assert.Contains("Cost  \"100\"\n          Tax  \"15\"", screen);
+        Assert.Contains("Cost  \"200\"\n          Tax  \"20\"", screen);   // 2 x 100, 10 + 5 x 2
 
         c.Send("click FastBuyWindow/Frame/BuyBtn");
         // 10000 - (2 x 100 + tax 20)
