@@ -429,13 +429,13 @@ public class GameBattleBackgroundBase : BaseUI
 
     /// <summary>
     /// Only monsters already placed in a slot are updated; unknown guids are ignored. AMonsters are
-    /// matched only against the left column and BMonsters only against the right.
+    /// matched only against member A's column and BMonsters only against member B's.
     /// </summary>
     private void OnMonsterInfoChangeCallback(F2C_MonsterInfoChange data)
     {
         for (int i = 0; i < data.AMonsters.Count; i++)
         {
-            GameMonsterItem temp = LeftMonsterList.Find(m => m.GetInfo() != null && m.GetInfo().MonsterGuid == data.AMonsters[i].MonsterGuid);
+            GameMonsterItem temp = (IsTeamA ? LeftMonsterList : RightMonsterList).Find(m => m.GetInfo() != null && m.GetInfo().MonsterGuid == data.AMonsters[i].MonsterGuid);
             if (temp != null)
             {
                 temp.SetInfo(data.AMonsters[i]);
@@ -444,7 +444,7 @@ public class GameBattleBackgroundBase : BaseUI
 
         for (int i = 0; i < data.BMonsters.Count; i++)
         {
-            GameMonsterItem temp = RightMonsterList.Find(m => m.GetInfo() != null && m.GetInfo().MonsterGuid == data.BMonsters[i].MonsterGuid);
+            GameMonsterItem temp = (IsTeamA ? RightMonsterList : LeftMonsterList).Find(m => m.GetInfo() != null && m.GetInfo().MonsterGuid == data.BMonsters[i].MonsterGuid);
             if (temp != null)
             {
                 temp.SetInfo(data.BMonsters[i]);
