@@ -11,6 +11,7 @@ public class GameBossBaHaMuTe : GameBossBase
 {
     Coroutine AttackLive;
     Coroutine HitLive;
+    Material FlashOriginalMat;
     bool AttackFinish = true;
 
     void OnDisable()
@@ -124,11 +125,11 @@ public class GameBossBaHaMuTe : GameBossBase
                     {
                         if (TargetIsBoss)
                         {
-                            Target.GetModel().GetComponent<GameBossBase>().Hit(true, true);
+                            Target.GetModel().GetComponent<GameBossBase>().Hit(true, TargetWillDeath);
                         }
                         else
                         {
-                            Target.GetModel().GetComponent<GameHeroBase>().Hit(true, true);
+                            Target.GetModel().GetComponent<GameHeroBase>().Hit(true, TargetWillDeath);
                         }
                     }
 
@@ -164,7 +165,8 @@ public class GameBossBaHaMuTe : GameBossBase
 
         // 获取图形组件并备份原始材质
         Graphic graphic = Ske;
-        Material originalMat = graphic.material;
+        Material originalMat = FlashOriginalMat != null ? FlashOriginalMat : graphic.material;
+        FlashOriginalMat = originalMat;
 
         // 创建闪烁材质实例（避免修改共享材质）
         Material flashMat = new Material(originalMat);
@@ -202,7 +204,11 @@ public class GameBossBaHaMuTe : GameBossBase
         flashMat.SetColor("_AddColor", new Color(0, 0, 0, 1));
 
         // 恢复原始材质
-        graphic.material = originalMat;
+        if (graphic.material == flashMat)
+        {
+            graphic.material = originalMat;
+            FlashOriginalMat = null;
+        }
 
         // 销毁临时材质
         Destroy(flashMat);
