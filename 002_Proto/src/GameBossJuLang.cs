@@ -17,6 +17,10 @@ public class GameBossJuLang : GameBossBase
 
     private Coroutine HitLive;
 
+    private Material FlashOriginal;
+
+    private Material FlashMat;
+
     // 停用
     private void OnDisable()
     {
@@ -53,6 +57,7 @@ public class GameBossJuLang : GameBossBase
             HitLive = null;
         }
 
+        RestoreFlash();
         Helper.PlayBossState(SpineHelper.EBossState.Standby, true);
     }
 
@@ -106,7 +111,14 @@ public class GameBossJuLang : GameBossBase
         // checked here.
         if (!IsFinal)
         {
-            StartCoroutine(FlashRun());
+            if (null != HitLive)
+            {
+                StopCoroutine(HitLive);
+                HitLive = null;
+            }
+
+            RestoreFlash();
+            HitLive = StartCoroutine(FlashRun());
         }
         else
         {
@@ -131,6 +143,8 @@ public class GameBossJuLang : GameBossBase
 
         // 创建材质副本
         Material flashMat = new Material(originalMat);
+        FlashOriginal = originalMat;
+        FlashMat = flashMat;
         // The flash draws with a copy, so the original material's values never change; the
         // original is restored and the copy destroyed at the end.
         Ske.material = flashMat;
@@ -165,6 +179,19 @@ public class GameBossJuLang : GameBossBase
         // 重置为原始材质
         Ske.material = originalMat;
         Destroy(flashMat);
+        FlashMat = null;
+        HitLive = null;
+    }
+
+    // Puts back the original material if a flash was cut short.
+    private void RestoreFlash()
+    {
+        if (null != FlashMat)
+        {
+            Ske.material = FlashOriginal;
+            Destroy(FlashMat);
+            FlashMat = null;
+        }
     }
 
     // 死亡
