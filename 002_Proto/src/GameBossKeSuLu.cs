@@ -17,6 +17,23 @@ public class GameBossKeSuLu : GameBossBase
 
     private Coroutine HitLive;
 
+    private Material FlashOriginal;
+
+    private Material FlashMat;
+
+    // 结束闪烁并恢复原始材质
+    private void EndFlash()
+    {
+        if (FlashMat == null)
+        {
+            return;
+        }
+        Ske.material = FlashOriginal;
+        Destroy(FlashMat);
+        FlashMat = null;
+        FlashOriginal = null;
+    }
+
     // 停用
     private void OnDisable()
     {
@@ -48,6 +65,7 @@ public class GameBossKeSuLu : GameBossBase
         {
             StopCoroutine(HitLive);
             HitLive = null;
+            EndFlash();
         }
 
         Helper.PlayBossState(SpineHelper.EBossState.Standby, true);
@@ -99,7 +117,13 @@ public class GameBossKeSuLu : GameBossBase
         // A non-final hit only flashes; a final one goes straight to Death.
         if (!IsFinal)
         {
-            StartCoroutine(FlashRun());
+            if (null != HitLive)
+            {
+                StopCoroutine(HitLive);
+                HitLive = null;
+            }
+            EndFlash();
+            HitLive = StartCoroutine(FlashRun());
         }
         else
         {
@@ -124,6 +148,8 @@ public class GameBossKeSuLu : GameBossBase
 
         // 创建材质副本
         Material flashMat = new Material(originalMat);
+        FlashOriginal = originalMat;
+        FlashMat = flashMat;
         // Ske draws with a private copy until the flash ends, so the original material is left
         // unchanged.
         Ske.material = flashMat;
@@ -156,8 +182,8 @@ public class GameBossKeSuLu : GameBossBase
         flashMat.SetColor("_AddColor", new Color(0, 0, 0, 1));
 
         // 重置为原始材质
-        Ske.material = originalMat;
-        Destroy(flashMat);
+        EndFlash();
+        HitLive = null;
     }
 
     // 死亡
