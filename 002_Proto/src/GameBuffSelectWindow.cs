@@ -71,6 +71,7 @@ public class GameBuffSelectWindow : BaseUI
                 MgrSingleton<ConfigMgr>.Instance.GetStringByConfig( MgrSingleton<ConfigMgr>.Instance.GetBuffConfig(info.Buffs[i]).Name);
             ItemList[count].transform.Find("Desc").GetComponent<Text>().text =
                 MgrSingleton<ConfigMgr>.Instance.GetStringByConfig( MgrSingleton<ConfigMgr>.Instance.GetBuffConfig(info.Buffs[i]).PreDescription);
+            ItemList[count].transform.Find("SelectBtn").GetComponent<Button>().onClick.RemoveAllListeners();
             ItemList[count].transform.Find("SelectBtn").GetComponent<Button>().onClick.AddListener(() =>
             {
                 Proto.C2F_BuffSelect req = new Proto.C2F_BuffSelect();
@@ -78,6 +79,10 @@ public class GameBuffSelectWindow : BaseUI
                 req.BuffId = info.Buffs[count];
                 MgrSingleton<NetMgr>.Instance.FightSend(Proto.OuterMessage.C2F_BuffSelect, req);
             });
+        }
+        for (int i = info.Buffs.Count; i < ItemList.Count; i++)
+        {
+            ItemList[i].SetActive(false);
         }
     }
 
