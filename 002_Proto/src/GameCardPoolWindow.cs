@@ -64,7 +64,12 @@ public class GameCardPoolWindow : BaseUI
                 GameObject go = GameObject.Instantiate(CardList[0].gameObject, CardContent);
                 CardList.Add(go.GetComponent<GameCardItem>());
             }
+            CardList[i].gameObject.SetActive(true);
             CardList[i].SetInfo(cardList[i], info.RemovedCardGuids.Contains(cardList[i].Guid));
+        }
+        for (int i = cardList.Count; i < CardList.Count; i++)
+        {
+            CardList[i].gameObject.SetActive(false);
         }
 
         // The counts skip cards shown face down or with CardId 0. The grid above still shows those
