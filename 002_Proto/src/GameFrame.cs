@@ -118,13 +118,12 @@ public class GameFrame : MgrSingleton<GameFrame>
 
     public void PushGameFrame(EScene scene, Action<float> progressCallback)
     {
-        // A call made while a stage is still loading starts nothing. It only clears the handle, so
-        // the next call is accepted.
+        // A call made while a stage is still loading stops that load, then the new request is
+        // started.
         if (InitRun != null)
         {
+            StopCoroutine(InitRun);
             InitRun = null;
-
-            return;
         }
 
         switch (scene)
@@ -320,5 +319,9 @@ public class GameFrame : MgrSingleton<GameFrame>
                 Destroy(gameObject.GetComponent(LoginMgrList[i]));
             }
         }
+
+        IsGameInit = false;
+        IsHallInit = false;
+        IsLoginInit = false;
     }
 }
