@@ -15,6 +15,8 @@ public class GameHeroAXiuLuo : GameHeroBase
 
     private Coroutine HitLive;
 
+    private Material FlashOriginalMat;
+
     // 停用
     private void OnDisable()
     {
@@ -221,7 +223,11 @@ public class GameHeroAXiuLuo : GameHeroBase
         }
 
         // 获取原始材质
-        Material originalMat = Ske.material;
+        if (null == FlashOriginalMat)
+        {
+            FlashOriginalMat = Ske.material;
+        }
+        Material originalMat = FlashOriginalMat;
 
         // 创建材质副本
         Material flashMat = new Material(originalMat);
@@ -255,7 +261,11 @@ public class GameHeroAXiuLuo : GameHeroBase
         flashMat.SetColor("_AddColor", new Color(0, 0, 0, 1));
 
         // 重置为原始材质
-        Ske.material = originalMat;
+        if (Ske.material == flashMat)
+        {
+            Ske.material = originalMat;
+            FlashOriginalMat = null;
+        }
         Destroy(flashMat);
     }
 
