@@ -14,6 +14,8 @@ public class GameHeroFeiYuan : GameHeroBase
 
     private Coroutine HitLive;
 
+    private Material FlashBaseMat;
+
     // 停用
     private void OnDisable()
     {
@@ -148,7 +150,8 @@ public class GameHeroFeiYuan : GameHeroBase
         }
 
         // 获取原始材质
-        Material originalMat = Ske.material;
+        Material originalMat = FlashBaseMat != null ? FlashBaseMat : Ske.material;
+        FlashBaseMat = originalMat;
 
         // 创建材质副本
         Material flashMat = new Material(originalMat);
@@ -183,7 +186,11 @@ public class GameHeroFeiYuan : GameHeroBase
         flashMat.SetColor("_AddColor", new Color(0, 0, 0, 1));
 
         // 重置为原始材质
-        Ske.material = originalMat;
+        if (Ske.material == flashMat)
+        {
+            Ske.material = originalMat;
+            FlashBaseMat = null;
+        }
         Destroy(flashMat);
     }
 
