@@ -25,6 +25,7 @@ public class GameHeroItem : MonoBehaviour
     private int LeisureStep;
     private Coroutine AttackLive;
     private bool isBoss;
+    private int LoadToken;
     private void Awake()
     {
         SkillBtn = transform.Find("SkillBtn").GetComponent<Button>();
@@ -49,6 +50,7 @@ public class GameHeroItem : MonoBehaviour
     /// </summary>
     public void SetInfo(PlayerInfo player, bool isRight = true, bool isBattle = false)
     {
+        int token = ++LoadToken;
         // Any earlier model is destroyed before a new load, so a repeated SetInfo does not keep
         // the old figure.
         if (Model != null)
@@ -74,6 +76,10 @@ public class GameHeroItem : MonoBehaviour
         }
         MgrSingleton<ResMgr>.Instance.LoadAssetAsync<GameObject>("spine.hero", string.Format("Assets/Spine/Hero/hero_{0}.prefab", Player.SkinId), delegate (GameObject go)
         {
+            if (token != LoadToken)
+            {
+                return;
+            }
             if (go == null)
             {
                 Log.Error("无法加载[{0}]", Player.SkinId);
@@ -111,6 +117,7 @@ public class GameHeroItem : MonoBehaviour
     /// </summary>
     public void SetBossInfo(HeroSkinConfig config, Color color, bool isRight = true)
     {
+        int token = ++LoadToken;
         if (Model != null)
         {
             Destroy(Model);
@@ -125,6 +132,10 @@ public class GameHeroItem : MonoBehaviour
         IsRight = isRight;
         MgrSingleton<ResMgr>.Instance.LoadAssetAsync<GameObject>("spine.boss", string.Format("Assets/Spine/Boss/boss_{0}.prefab", SkinConfig.Id), delegate (GameObject go)
         {
+            if (token != LoadToken)
+            {
+                return;
+            }
             if (go == null)
             {
                 Log.Error("无法加载[{0}]", config.Id);
