@@ -12,9 +12,25 @@ public class GameHeroNeZha : GameHeroBase
     bool AttackFinish = true;
     Coroutine AttackLive;
     Coroutine HitLive;
+    Material FlashOriginal;
+    bool TriggersRemoved;
+
+    private void OnEnable()
+    {
+        // Puts back the triggers taken off in OnDisable when the model is shown again.
+        if (!TriggersRemoved) return;
+        TriggersRemoved = false;
+        Helper.AddEventTrigger(OnAppearStateCallback);
+        Helper.AddEventTrigger(OnStandbyStateCallback);
+        Helper.AddEventTrigger(OnLeisureStateCallback);
+        Helper.AddEventTrigger(OnAttackStateCallback);
+        Helper.AddEventTrigger(OnHitStateCallback);
+        Helper.AddEventTrigger(OnDeathStateCallback);
+    }
 
     private void OnDisable()
     {
+        TriggersRemoved = true;
         // Must mirror the triggers added in SetInfo, so no handler is left attached to the helper
         // after disabling.
         Helper.RemoveEventTrigger(OnAppearStateCallback);
@@ -28,6 +44,7 @@ public class GameHeroNeZha : GameHeroBase
     public override void SetInfo(PlayerInfo info, bool isRight)
     {
         base.SetInfo(info, isRight);
+        TriggersRemoved = false;
 
         Helper.AddEventTrigger(OnAppearStateCallback);
         Helper.AddEventTrigger(OnStandbyStateCallback);
@@ -146,7 +163,8 @@ public class GameHeroNeZha : GameHeroBase
             yield break;
         }
 
-        Material originalMat = Ske.material;
+        Material originalMat = FlashOriginal != null ? FlashOriginal : Ske.material;
+        FlashOriginal = originalMat;
         // Flashes on a copy so the shared material is untouched. The copy is destroyed at the end.
         Material flashMat = new Material(originalMat);
         Ske.material = flashMat;
@@ -174,6 +192,7 @@ public class GameHeroNeZha : GameHeroBase
         // Sets the end colour the loop stops short of, then restores the original material.
         flashMat.SetColor("_AddColor", new Color(0, 0, 0, 1));
         Ske.material = originalMat;
+        FlashOriginal = null;
 
         Destroy(flashMat);
     }
