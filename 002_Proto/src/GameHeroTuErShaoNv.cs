@@ -12,6 +12,7 @@ public class GameHeroTuErShaoNv : GameHeroBase
     bool AttackFinish = true;
     Coroutine AttackLive;
     Coroutine HitLive;
+    Material FlashOriginalMat;
 
     private void OnDisable()
     {
@@ -144,7 +145,8 @@ public class GameHeroTuErShaoNv : GameHeroBase
             yield break;
         }
 
-        Material originalMat = Ske.material;
+        Material originalMat = FlashOriginalMat != null ? FlashOriginalMat : Ske.material;
+        FlashOriginalMat = originalMat;
         // A copy keeps the shared material unchanged and is destroyed after use.
         Material flashMat = new Material(originalMat);
         Ske.material = flashMat;
@@ -170,7 +172,11 @@ public class GameHeroTuErShaoNv : GameHeroBase
 
         // Applies the end colour the loop stops short of before restoring the material.
         flashMat.SetColor("_AddColor", new Color(0, 0, 0, 1));
-        Ske.material = originalMat;
+        if (Ske.material == flashMat)
+        {
+            Ske.material = originalMat;
+            FlashOriginalMat = null;
+        }
 
         Destroy(flashMat);
     }
