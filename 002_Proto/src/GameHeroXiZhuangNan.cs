@@ -12,6 +12,7 @@ public class GameHeroXiZhuangNan : GameHeroBase
     bool AttackFinish = true;
     Coroutine AttackLive;
     Coroutine HitLive;
+    Material FlashOriginal;
 
     private void OnDisable()
     {
@@ -144,7 +145,8 @@ public class GameHeroXiZhuangNan : GameHeroBase
             yield break;
         }
 
-        Material originalMat = Ske.material;
+        Material originalMat = FlashOriginal != null ? FlashOriginal : Ske.material;
+        FlashOriginal = originalMat;
         // A copy leaves the shared material unchanged and is destroyed afterwards.
         Material flashMat = new Material(originalMat);
         Ske.material = flashMat;
@@ -170,7 +172,7 @@ public class GameHeroXiZhuangNan : GameHeroBase
 
         // Applies the end colour the loop stops short of, then restores the material.
         flashMat.SetColor("_AddColor", new Color(0, 0, 0, 1));
-        Ske.material = originalMat;
+        if (Ske.material == flashMat) { Ske.material = originalMat; FlashOriginal = null; }
 
         Destroy(flashMat);
     }
