@@ -11,6 +11,7 @@ public class GameHeroYaDianNa : GameHeroBase
     private bool AttackFinish = true; //攻击回合是否停止
     private Coroutine AttackLive;
     private Coroutine HitLive;
+    private Material FlashBaseMat;
 
     private void OnDisable()
     {
@@ -191,7 +192,11 @@ public class GameHeroYaDianNa : GameHeroBase
             yield break;
         }
 
-        Material originalMat = Ske.material;
+        if (FlashBaseMat == null)
+        {
+            FlashBaseMat = Ske.material;
+        }
+        Material originalMat = FlashBaseMat;
         // Flashes a copy so the original material is never changed. The copy is destroyed at the
         // end.
         Material flashMat = new Material(originalMat);
@@ -216,7 +221,11 @@ public class GameHeroYaDianNa : GameHeroBase
         // The loop stops before t reaches 1, so black is set explicitly before the original
         // material is restored.
         flashMat.SetColor("_AddColor", new Color(0f, 0f, 0f, 1f));
-        Ske.material = originalMat;
+        if (Ske.material == flashMat)
+        {
+            Ske.material = originalMat;
+            FlashBaseMat = null;
+        }
         Destroy(flashMat);
     }
     #endregion
