@@ -11,6 +11,7 @@ public class GameHeroYinFaShaoNv : GameHeroBase
     private bool AttackFinish = true; //攻击回合是否停止
     private Coroutine AttackLive;
     private Coroutine HitLive;
+    private Material FlashOriginalMat;
 
     private void OnDisable()
     {
@@ -189,7 +190,8 @@ public class GameHeroYinFaShaoNv : GameHeroBase
             yield break;
         }
 
-        Material originalMat = Ske.material;
+        Material originalMat = FlashOriginalMat != null ? FlashOriginalMat : Ske.material;
+        FlashOriginalMat = originalMat;
         // A material copy carries the flash so the original is untouched; the copy is destroyed
         // once restored.
         Material flashMat = new Material(originalMat);
@@ -216,6 +218,7 @@ public class GameHeroYinFaShaoNv : GameHeroBase
         flashMat.SetColor("_AddColor", new Color(0f, 0f, 0f, 1f));
         Ske.material = originalMat;
         Destroy(flashMat);
+        FlashOriginalMat = null;
     }
     #endregion
 
