@@ -9,6 +9,7 @@ public class GameMonsterASiMoDe : GameMonsterBase
     private int Step = 0;
     private Coroutine AttackLive;
     private Coroutine HitLive;
+    private Material FlashOriginalMat;
 
     /// <summary>
     /// Only attack, hit and death callbacks are registered for the monster, matching SetInfo.
@@ -164,7 +165,8 @@ public class GameMonsterASiMoDe : GameMonsterBase
             yield break;
         }
 
-        Material originalMat = Ske.material;
+        Material originalMat = FlashOriginalMat != null ? FlashOriginalMat : Ske.material;
+        FlashOriginalMat = originalMat;
         Material flashMat = new Material(originalMat);
         Ske.material = flashMat;
 
@@ -184,6 +186,7 @@ public class GameMonsterASiMoDe : GameMonsterBase
         }
         flashMat.SetColor("_AddColor", new Color(0f, 0f, 0f, 1f));
         Ske.material = originalMat;
+        FlashOriginalMat = null;
         Destroy(flashMat);
     }
     #endregion
