@@ -19,6 +19,10 @@ public class GameMonsterDaiYiRenXing : GameMonsterBase
 
     private bool AttackFinish = true;
 
+    private Material FlashMat;
+
+    private Material FlashOriginalMat;
+
     private void OnDisable()
     {
         Helper.RemoveEventTrigger(OnAttackStateCallback);
@@ -157,10 +161,12 @@ public class GameMonsterDaiYiRenXing : GameMonsterBase
         }
 
         // 1. 保存原始材质
-        var originalMat = Ske.material;
+        if (Ske.material != FlashMat) FlashOriginalMat = Ske.material;
+        var originalMat = FlashOriginalMat;
 
         // 2. 创建闪烁用的临时材质实例（训"在用实例材质")
         var flashMat = new Material(originalMat);
+        FlashMat = flashMat;
         Ske.material = flashMat;
 
         float totalDuration = 0.1f;
