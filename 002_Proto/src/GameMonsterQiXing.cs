@@ -19,6 +19,8 @@ public class GameMonsterQiXing : GameMonsterBase
 {
     private Coroutine AttackLive;
     private Coroutine HitLive;
+    private Coroutine FlashLive;
+    private Material FlashOriginalMat;
     private bool AttackFinish = true;
 
     #region Spine回调
@@ -195,6 +197,7 @@ public class GameMonsterQiXing : GameMonsterBase
         
         // 创建材质实列
         Material originalMat = Ske.material;
+        FlashOriginalMat = originalMat;
         // A copy, so the tint does not reach other renderers sharing the material; it is swapped
         // back and destroyed at the end.
         Material flashMat = new Material(originalMat);
@@ -220,6 +223,20 @@ public class GameMonsterQiXing : GameMonsterBase
 
         Ske.material = originalMat;
         UnityEngine.Object.Destroy(flashMat);
+        FlashOriginalMat = null;
+    }
+
+    private void StartFlash()
+    {
+        if (FlashOriginalMat != null)
+        {
+            StopCoroutine(FlashLive);
+            Material runningMat = Ske.material;
+            Ske.material = FlashOriginalMat;
+            UnityEngine.Object.Destroy(runningMat);
+            FlashOriginalMat = null;
+        }
+        FlashLive = StartCoroutine(FlashRun());
     }
     #endregion
     #region 动画回调
@@ -249,7 +266,7 @@ public class GameMonsterQiXing : GameMonsterBase
     {
         if (e.Data.Name.Equals("hit_start"))
         {
-            StartCoroutine(FlashRun());
+            StartFlash();
         }
             
         if (e.Data.Name.Equals("hit_effect"))
@@ -270,7 +287,7 @@ public class GameMonsterQiXing : GameMonsterBase
     {
         if (e.Data.Name.Equals("death_start"))
         {
-            StartCoroutine(FlashRun());
+            StartFlash();
         }
             
         if (e.Data.Name.Equals("death_effect"))
