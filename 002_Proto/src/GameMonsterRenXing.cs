@@ -20,6 +20,7 @@ public class GameMonsterRenXing : GameMonsterBase
     private Coroutine AttackLive;
     private Coroutine HitLive;
     private bool AttackFinish = true;
+    private Material FlashOriginalMat;
 
     #region Spine回调
     /// <summary>
@@ -63,8 +64,8 @@ public class GameMonsterRenXing : GameMonsterBase
     }
 
     /// <summary>
-    /// A new attack replaces one in progress. A projectile already in flight reads Target and
-    /// TargetInfo when it lands.
+    /// A new attack replaces one in progress. A projectile already in flight keeps the Target and
+    /// TargetInfo it was fired with.
     /// </summary>
     public override void Attack(GameMonsterItem targetItem, MonsterInfo targetInfo)
     {
@@ -100,6 +101,8 @@ public class GameMonsterRenXing : GameMonsterBase
     {
         Transform origin = transform.Find("AttackPoint");
         Transform target = Target.GetModel().transform.Find("HitPoint");
+        var shotTarget = Target;
+        var shotTargetInfo = TargetInfo;
 
         // If the prefab loads as null, nothing is fired and the target's Hit is not called from
         // here.
@@ -118,8 +121,8 @@ public class GameMonsterRenXing : GameMonsterBase
 
                 bullGo.GetComponent<ShootEffectHelper>().SetShoot(origin, target, null, null, helper =>
                 {
-                    Target.GetModel().GetComponent<SpineHelper>().CreateEffect("effect.monster", $"Assets/Effect/Monster/Hit/mo_{Config.ResId}_hit.prefab", target);
-                    Target.GetModel().GetComponent<GameMonsterBase>().Hit(true, TargetInfo);
+                    shotTarget.GetModel().GetComponent<SpineHelper>().CreateEffect("effect.monster", $"Assets/Effect/Monster/Hit/mo_{Config.ResId}_hit.prefab", target);
+                    shotTarget.GetModel().GetComponent<GameMonsterBase>().Hit(true, shotTargetInfo);
                     MgrSingleton<SoundMgr>.Instance.PlayMonsterSound(ESound.Mo_201_Hit);
                     UnityEngine.Object.Destroy(helper.gameObject);
                 });
@@ -168,7 +171,8 @@ public class GameMonsterRenXing : GameMonsterBase
         }
         
         // 创建材质实列
-        Material originalMat = Ske.material;
+        if (FlashOriginalMat == null) FlashOriginalMat = Ske.material;
+        Material originalMat = FlashOriginalMat;
         // A copy, so the tint does not reach other renderers sharing the material; it is swapped
         // back and destroyed at the end.
         Material flashMat = new Material(originalMat);
@@ -194,6 +198,7 @@ public class GameMonsterRenXing : GameMonsterBase
         flashMat.SetColor("_AddColor", new Color(0, 0, 0, 1));
 
         Ske.material = originalMat;
+        FlashOriginalMat = null;
         UnityEngine.Object.Destroy(flashMat);
     }
     #endregion
