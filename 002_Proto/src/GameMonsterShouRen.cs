@@ -18,6 +18,7 @@ public class GameMonsterShouRen : GameMonsterBase
 {
     private Coroutine AttackLive;
     private Coroutine HitLive;
+    private Material FlashOriginalMat;
     private bool AttackFinish = true;
 
     #region Spine回调
@@ -183,7 +184,8 @@ public class GameMonsterShouRen : GameMonsterBase
         }
         
         // 创建材质实列
-        Material originalMat = Ske.material;
+        if (FlashOriginalMat == null) FlashOriginalMat = Ske.material;
+        Material originalMat = FlashOriginalMat;
         // A copy, so the tint does not reach other renderers sharing the material; it is swapped
         // back and destroyed at the end.
         Material flashMat = new Material(originalMat);
@@ -207,7 +209,7 @@ public class GameMonsterShouRen : GameMonsterBase
         
         flashMat.SetColor("_AddColor", new Color(0, 0, 0, 1));
 
-        Ske.material = originalMat;
+        if (Ske.material == flashMat) Ske.material = originalMat;
         UnityEngine.Object.Destroy(flashMat);
     }
     #endregion
