@@ -66,6 +66,7 @@ public class GamePacketSelectItem : MonoBehaviour
         Config = MgrSingleton<ConfigMgr>.Instance.GetCardConfig(info.CardId);
         if (Config.Type == 1)
         {
+            Face.gameObject.SetActive(true);
             if (Name != null)
             {
                 Name.gameObject.SetActive(false);
