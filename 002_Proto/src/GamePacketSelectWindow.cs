@@ -57,6 +57,11 @@ public class GamePacketSelectWindow : BaseUI
             ItemList[index].SetActive(true);
             ItemList[i].GetComponent<GamePacketSelectItem>().SetInfo(info.SelectCards[i], CardInfo.SourceCardGuid);
         }
+
+        for (int i = info.SelectCards.Count; i < ItemList.Count; ++i)
+        {
+            ItemList[i].SetActive(false);
+        }
     }
 
     void OnCancelBtnClick()
