@@ -86,7 +86,7 @@ public class GameStoreItem : MonoBehaviour
             gameObject.SetActive(true);
 
             // With these cleared, the ?. calls on DetailBtn skip the detail click for this item
-            // from now on.
+            // until a regular card is set again.
             Card = null;
             DetailBtn = null;
             Effect = null;
@@ -103,6 +103,17 @@ public class GameStoreItem : MonoBehaviour
         else
         {
             gameObject.SetActive(true);
+
+            if (Card == null)
+            {
+                Card = transform.Find("Card");
+                if (Card != null)
+                {
+                    DetailBtn = Card.GetComponent<Button>();
+                    Effect = Card.Find("Effect").GetComponent<Image>();
+                    Face = Card.Find("Face").GetComponent<Image>();
+                }
+            }
 
             Config = MgrSingleton<ConfigMgr>.Instance.GetCardConfig(info.Card.CardId);
             Paras = info.Card.ExEffectParams;
