@@ -73,6 +73,7 @@ public class ItemDetailWindow : BaseUI
 
     public void SetInfo(int itemID)
     {
+        Detail = null;
         ItemID = itemID;
 
         var itemConfig = ConfigMgr.Instance.GetItemConfigByID(itemID);
@@ -237,6 +238,12 @@ public class ItemDetailWindow : BaseUI
             DataMgr.Instance.GetItemCount(itemConfig.FuncParams[0][0]) < itemConfig.FuncParams[0][1])
         {
             UIMgr.Instance.PopMessage(string.Format("缺少道具:[{0} * {1}]，无法使用。", ConfigMgr.Instance.GetStringByConfig(ConfigMgr.Instance.GetItemConfigByID(itemConfig.FuncParams[0][0]).Name), itemConfig.FuncParams[0][1] - DataMgr.Instance.GetItemCount(itemConfig.FuncParams[0][0])), PopWindow.EWindowSize.Small);
+            return;
+        }
+
+        if (Detail == null)
+        {
+            Close();
             return;
         }
 
