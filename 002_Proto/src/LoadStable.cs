@@ -67,6 +67,7 @@ public class LoadStable : BaseUI
         // example, 301 loads monster_301.prefab.
         MgrSingleton<ResMgr>.Instance.LoadAssetAsync<GameObject>("spine.monster", $"Assets/Spine/Monster/monster_{MonsterIDs[Random.Range(0, MonsterIDs.Count)]}.prefab", go =>
         {
+            if (Monster != null) Destroy(Monster);
             Monster = Instantiate(go, Model);
             // A negative x scale mirrors the monster, and half time scale slows its run.
             Monster.transform.localScale = new Vector3(-0.5f, 0.5f, 0.5f);
