@@ -47,9 +47,9 @@ public class LocalizHelper : MonoBehaviour
         switch (LocalizationType)
         {
             case ELocalizationType.Text:
-                // A Text-type helper needs a UI.Text on this object; without one the component
-                // removes itself.
-                if (GetComponent<Text>() == null)
+                // A Text-type helper needs a UI.Text or TextMeshProUGUI on this object; without one
+                // the component removes itself.
+                if (GetComponent<Text>() == null && GetComponent<TextMeshProUGUI>() == null)
                 {
                     // Destroy is deferred until the end of the frame, so Start still reaches
                     // OnLanguageChanged below, and OnDestroy later takes this entry back out of
@@ -171,6 +171,6 @@ public class LocalizHelper : MonoBehaviour
             return;
         }
         // 异步加载音频剪辑，赋值给AudioSource组件
-        MgrSingleton<ResMgr>.Instance.LoadAssetAsync<AudioClip>("sound", "", (clip) => { m_Audio.clip = clip; });
+        MgrSingleton<ResMgr>.Instance.LoadAssetAsync<AudioClip>("sound", audioRes, (clip) => { m_Audio.clip = clip; });
     }
 }
