@@ -54,14 +54,19 @@ public class ResMgr : MgrSingleton<ResMgr>
             string[] localProgVersions = localVersionInfo.ProgVersion.Split('.');
             bool use = false;
 
-            // If any part is higher in the install copy, the install bundles are chosen. For
-            // example, install 1.2.0 against downloaded 1.1.5 picks the install copy because 2 >
-            // 1.
+            // The first part that differs decides; if it is higher in the install copy, the install
+            // bundles are chosen. For example, install 1.2.0 against downloaded 1.1.5 picks the
+            // install copy because 2 > 1.
             for (int i = 0; i < hotProgVersions.Length; i++)
             {
                 if (int.Parse(localProgVersions[i]) > int.Parse(hotProgVersions[i]))
                 {
                     use = true;
+                    break;
+                }
+                if (int.Parse(localProgVersions[i]) < int.Parse(hotProgVersions[i]))
+                {
+                    break;
                 }
             }
 
