@@ -246,8 +246,8 @@ public class RoomPanelBase : BaseUI
             MatchStartBtn.GetComponent<ButtonHelper>().SetState(ButtonHelper.EButtonState.Gray);
         }
 
-        // Cancel is hidden on every team refresh.
-        MatchCancelBtn.gameObject.SetActive(false);
+        // Cancel is shown on a team refresh only while matching.
+        MatchCancelBtn.gameObject.SetActive(IsMatching);
     }
 
     private void OnMatchStartTimeChange(long time)
@@ -399,6 +399,10 @@ public class RoomPanelBase : BaseUI
         if (CurrentSelectSkin > 0)
         {
             skinindex = CurrentSelectHero.HeroSkins.FindIndex(s => s == CurrentSelectSkin);
+        }
+        if (skinindex < 0)
+        {
+            skinindex = 0;
         }
         HeroSkinContent.GetChild(skinindex).GetComponent<Toggle>().SetIsOnWithoutNotify(true);
         HeroSkinContent.GetChild(skinindex).GetComponent<ToggleHelper>().OnToggle(true);
