@@ -150,6 +150,14 @@ public class SafeBoxSelectWindow : BaseUI
         HotKeyMgr.Instance.RemoveHotKeyAction(HotKeyMgr.HotKeyType.Esc, OnEscKeyClick);
 
         DataMgr.Instance.RemoveContainerAction(OnContainerDataChange);
+
+        foreach (GameObject item in SafeBoxItemList)
+        {
+            GameObject.Destroy(item);
+        }
+        SafeBoxItemList.Clear();
+        SafeBoxGuidList.Clear();
+        CurrentSelectIndex = -1;
     }
 
     private void OnEquipBtnNormalClick(object[] paras)
