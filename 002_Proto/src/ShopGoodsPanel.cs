@@ -144,10 +144,10 @@ public class ShopGoodsPanel : BaseUI
             AlwaysItems[index].SetActive(true);
             MallConfig mall = MgrSingleton<ConfigMgr>.Instance.GetMallConfig(info.Items[index].ShopId);
 
-            // A sold-out row (BoughtCount equal to LimitCount) uses the "zhihui" frame instead of
-            // its quality frame. The object cast lets the conditional mix a string with the
+            // A sold-out row (a positive LimitCount reached by BoughtCount) uses the "zhihui" frame
+            // instead of its quality frame. The object cast lets the conditional mix a string with the
             // quality value.
-            MgrSingleton<ResMgr>.Instance.LoadAssetAsync<Sprite>("ui.sprite", string.Format("Assets/UI/Sprite2/Shop/shop_quality_{0}.png", info.Items[index].BoughtCount == info.Items[index].LimitCount ? "zhihui" : (object)mall.Quality), delegate (Sprite sp) {
+            MgrSingleton<ResMgr>.Instance.LoadAssetAsync<Sprite>("ui.sprite", string.Format("Assets/UI/Sprite2/Shop/shop_quality_{0}.png", info.Items[index].LimitCount > 0 && info.Items[index].BoughtCount == info.Items[index].LimitCount ? "zhihui" : (object)mall.Quality), delegate (Sprite sp) {
                 if (sp != null)
                 {
                     AlwaysItems[index].GetComponent<Image>().sprite = sp;
@@ -167,7 +167,7 @@ public class ShopGoodsPanel : BaseUI
             // Shows remaining over limit. For example, limit 5 with 2 bought shows "3/5", with
             // "/5" dimmed.
             AlwaysItems[index].transform.Find("Count/Text").GetComponent<TextMeshProUGUI>().text = string.Format("{0}<color=#A8ABBE>/{1}</color>", info.Items[index].LimitCount - info.Items[index].BoughtCount, info.Items[index].LimitCount);
-            if (info.Items[index].BoughtCount == info.Items[index].LimitCount)
+            if (info.Items[index].LimitCount > 0 && info.Items[index].BoughtCount == info.Items[index].LimitCount)
             {
                 AlwaysItems[index].transform.Find("Price").GetComponent<TextMeshProUGUI>().text = "<color=#CDCDCD>售罄</color>";
             }
@@ -179,7 +179,7 @@ public class ShopGoodsPanel : BaseUI
             // selected to view its contents.
             AlwaysItems[index].GetComponent<ButtonHelper>().SetNormalClickCallback(OnAlwaysItemClick, item, info.Items[index], mall);
             AlwaysItems[index].GetComponent<ButtonHelper>().SetGrayClickCallback(OnAlwaysItemClick, item, info.Items[index], mall);
-            AlwaysItems[index].GetComponent<ButtonHelper>().SetState(info.Items[index].BoughtCount == info.Items[index].LimitCount ? ButtonHelper.EButtonState.Gray : ButtonHelper.EButtonState.Normal);
+            AlwaysItems[index].GetComponent<ButtonHelper>().SetState(info.Items[index].LimitCount > 0 && info.Items[index].BoughtCount == info.Items[index].LimitCount ? ButtonHelper.EButtonState.Gray : ButtonHelper.EButtonState.Normal);
         }
 
         // 生成界面-限时
@@ -441,8 +441,8 @@ public class ShopGoodsPanel : BaseUI
         // Only the normal-state callback is bound here. A sold-out item is put into the Gray state
         // below.
         BuyBtn.SetNormalClickCallback(OnBuyBtnClick, info);
-        BuyBtn.SetState(info.BoughtCount == info.LimitCount ? ButtonHelper.EButtonState.Gray : ButtonHelper.EButtonState.Normal);
-        BuyBtn.SetDesc(info.BoughtCount == info.LimitCount ? "售罄" : "购买");
+        BuyBtn.SetState(info.LimitCount > 0 && info.BoughtCount == info.LimitCount ? ButtonHelper.EButtonState.Gray : ButtonHelper.EButtonState.Normal);
+        BuyBtn.SetDesc(info.LimitCount > 0 && info.BoughtCount == info.LimitCount ? "售罄" : "购买");
     }
 
     private string GetPriceText(int currencyType, int originalPrice, int currentPrice)
@@ -490,6 +490,10 @@ public class ShopGoodsPanel : BaseUI
         {
             for (int i = 0; i < items.Count; i++)
             {
+                if (infos[i].EndTime <= 0)
+                {
+                    continue;
+                }
                 long timeDistance = TimeUtility.GetTimeDistance(MgrSingleton<NetMgr>.Instance.GetGateServerTime(), infos[i].EndTime, ETimeUnit.Second);
                 // A negative distance means the offer's end time has passed. The first expired
                 // offer triggers a full reload and ends this coroutine.
