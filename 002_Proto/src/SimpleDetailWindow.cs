@@ -35,11 +35,9 @@ public class SimpleDetailWindow : BaseUI
     public void SetInfo(string name, string desc)
     {
         Name.text = name;
-        if (string.IsNullOrEmpty(name)) 
-        {
-            Name.gameObject.SetActive(false);
-            Frame.Find("Line").gameObject.SetActive(false);
-        }
+        bool hasName = !string.IsNullOrEmpty(name);
+        Name.gameObject.SetActive(hasName);
+        Frame.Find("Line").gameObject.SetActive(hasName);
         Desc.text = desc;
         // The layout is rebuilt now so sizeDelta reflects the new text before it is used for
         // positioning.
