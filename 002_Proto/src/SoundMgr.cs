@@ -41,8 +41,8 @@ public class SoundMgr : MgrSingleton<SoundMgr>
     private const float FadeSpeed = 2.0f;
 
     /// <summary>
-    /// These are preloaded in Start. CleanSound leaves their entries in place, and only
-    /// CleanAllEffects removes them.
+    /// These are preloaded in Start. CleanSound leaves their entries in place. They are removed
+    /// when they finish playing or by CleanAllEffects.
     /// </summary>
     private static readonly ESound[] ResidentSounds = new ESound[]
     {
@@ -119,14 +119,24 @@ public class SoundMgr : MgrSingleton<SoundMgr>
             // removes them.
             if (!item.Value.Source.loop && !item.Value.Source.isPlaying)
             {
-                item.Value.OnFinish?.Invoke(item.Key);
                 clearList.Add(item.Key);
             }
         }
 
         for (int i = 0; i < clearList.Count; i++)
         {
-            CleanSound(clearList[i]);
+            uint id = clearList[i];
+            if (!playingDic.TryGetValue(id, out SoundInfo info)) continue;
+            info.OnFinish?.Invoke(id);
+            if (info.IsResident)
+            {
+                if (info.Source != null) Destroy(info.Source);
+                playingDic.Remove(id);
+            }
+            else
+            {
+                CleanSound(id);
+            }
         }
     }
 
@@ -198,6 +208,7 @@ public class SoundMgr : MgrSingleton<SoundMgr>
                 }
 
                 soundClipDic[(ESound)soundEnum] = clip;
+                if (currentBGMKey != key) return;
                 // 开始淡入切换
                 StartBGMCrossfade(clip);
             });
