@@ -136,6 +136,7 @@ public class SpineHelper : MonoBehaviour
         OnClickArgs = args;
         // The listener reads the fields when clicked, so a later call changes which action and
         // arguments run.
+        Btn.onClick.RemoveAllListeners();
         Btn.onClick.AddListener(() =>
         {
             OnClickAction?.Invoke(OnClickArgs);
