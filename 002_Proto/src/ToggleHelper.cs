@@ -53,7 +53,7 @@ public class ToggleHelper : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
         // The listener only exists while enabled, so a disabled toggle never runs the callback.
         // IsSelect is read again here because isOn may change while the object is disabled.
         Togg.onValueChanged.AddListener(OnToggle);
-        IsSelect = Togg.isOn;
+        OnToggleNotCallback(Togg.isOn);
     }
     
     private void OnDisable() 
