@@ -477,6 +477,13 @@ public class UIMgr : MgrSingleton<UIMgr>
         {
             Destroy(v);
         }
+        foreach (var v in UIDic)
+        {
+            if (v.Value.UILayer == EUILayer.Dynamic)
+            {
+                v.Value.Objs.Clear();
+            }
+        }
 
         // The stack is emptied for any layer, so no panel is re-shown after this.
         PanelStack.Clear();
