@@ -80,6 +80,7 @@ public class UITriggerHelper : MonoBehaviour, IPointerClickHandler,IPointerEnter
             return;
         }
         
+        CurrentTime = ColdTime;
         if (EventDic.ContainsKey(EEventType.Click) && EventDic[EEventType.Click] != null)
         {
             for (int i = 0; i < EventDic[EEventType.Click].Count; i++)
