@@ -326,6 +326,7 @@ public class VersionMgr : MgrSingleton<VersionMgr>
         if (ProgVersion.Equals("-1") && ResVersion.Equals("-1"))
         {
             checkPassCallback?.Invoke();
+            return;
         }
 
         List<string> bundleList = new List<string>();
@@ -436,6 +437,10 @@ public class VersionMgr : MgrSingleton<VersionMgr>
                 if (headRequest.result != UnityWebRequest.Result.Success)
                 {
                     Log.Error($"获取包大小失败：" + headRequest.error + "\n" + headRequest.url);
+                    MgrSingleton<UIMgr>.Instance.PopMessage("下载资源失败，是否重试？", PopWindow.EWindowSize.Small, PopWindow.EBtnType.DOUBLE, null, () =>
+                    {
+                        StartCoroutine(DownloadResRun(bundleList, version));
+                    }, "重试", () => Application.Quit(), "退出", "更新提示");
                     yield break;
                 }
 
