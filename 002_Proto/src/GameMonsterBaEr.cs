@@ -16,6 +16,7 @@ public class GameMonsterBaEr : GameMonsterBase
     private Coroutine AttackLive;
 
     private Coroutine HitLive;
+    private Material FlashOriginalMat;
 
     private bool AttackFinish = true;
 
@@ -156,7 +157,8 @@ public class GameMonsterBaEr : GameMonsterBase
         }
 
         // 1. 保存原始材质
-        var originalMat = Ske.material;
+        if (FlashOriginalMat == null) FlashOriginalMat = Ske.material;
+        var originalMat = FlashOriginalMat;
 
         // 2. 创建闪烁用的临时材质实例（训"在用实例材质")
         var flashMat = new Material(originalMat);
@@ -189,6 +191,7 @@ public class GameMonsterBaEr : GameMonsterBase
         // The original is put back before the copy is destroyed, so the graphic never points at a
         // destroyed material.
         Ske.material = originalMat;
+        FlashOriginalMat = null;
 
         // 6. 销毁临时材质实例
         Destroy(flashMat);

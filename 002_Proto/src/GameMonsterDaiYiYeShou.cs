@@ -16,6 +16,7 @@ public class GameMonsterDaiYiYeShou : GameMonsterBase
     private Coroutine AttackLive;
 
     private Coroutine HitLive;
+    private Material FlashOriginalMat;
 
     private bool AttackFinish = true;
 
@@ -153,7 +154,8 @@ public class GameMonsterDaiYiYeShou : GameMonsterBase
         }
 
         // 1. 保存原始材质
-        var originalMat = Ske.material;
+        if (FlashOriginalMat == null) FlashOriginalMat = Ske.material;
+        var originalMat = FlashOriginalMat;
 
         // 2. 创建闪烁用的临时材质实例（训"在用实例材质")
         var flashMat = new Material(originalMat);
@@ -180,6 +182,7 @@ public class GameMonsterDaiYiYeShou : GameMonsterBase
         // 5. 重置并恢复材质
         flashMat.SetColor("_AddColor", new Color(0, 0, 0, 1f));
         Ske.material = originalMat;
+        FlashOriginalMat = null;
 
         // 6. 销毁临时材质实例
         Destroy(flashMat);

@@ -16,6 +16,7 @@ public class GameMonsterLuXiFa : GameMonsterBase
     private Coroutine AttackLive;
 
     private Coroutine HitLive;
+    private Material FlashOriginalMat;
 
     private bool AttackFinish = true;
 
@@ -152,7 +153,8 @@ public class GameMonsterLuXiFa : GameMonsterBase
         }
 
         // 1. 保存原始材质
-        var originalMat = Ske.material;
+        if (FlashOriginalMat == null) FlashOriginalMat = Ske.material;
+        var originalMat = FlashOriginalMat;
 
         // 2. 创建闪烁用的临时材质实例（训"在用实例材质")
         var flashMat = new Material(originalMat);
@@ -184,6 +186,7 @@ public class GameMonsterLuXiFa : GameMonsterBase
         flashMat.SetColor("_AddColor", new Color(0, 0, 0, 1f));
         // Restored before Destroy so the graphic never holds a destroyed material.
         Ske.material = originalMat;
+        FlashOriginalMat = null;
 
         // 6. 销毁临时材质实例
         Destroy(flashMat);

@@ -19,6 +19,7 @@ public class GameMonsterNiaoXing : GameMonsterBase
 {
     private Coroutine AttackLive;
     private Coroutine HitLive;
+    private Material FlashOriginalMat;
     private bool AttackFinish = true;
 
     #region Spine回调
@@ -168,7 +169,8 @@ public class GameMonsterNiaoXing : GameMonsterBase
         }
         
         // 创建材质实列
-        Material originalMat = Ske.material;
+        if (FlashOriginalMat == null) FlashOriginalMat = Ske.material;
+        Material originalMat = FlashOriginalMat;
         // A copy, so the tint does not reach other renderers sharing the material; it is swapped
         // back and destroyed at the end.
         Material flashMat = new Material(originalMat);
@@ -194,6 +196,7 @@ public class GameMonsterNiaoXing : GameMonsterBase
         flashMat.SetColor("_AddColor", new Color(0, 0, 0, 1));
 
         Ske.material = originalMat;
+        FlashOriginalMat = null;
         UnityEngine.Object.Destroy(flashMat);
     }
     #endregion

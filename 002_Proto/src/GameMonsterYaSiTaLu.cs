@@ -20,6 +20,7 @@ public class GameMonsterYaSiTaLu : GameMonsterBase
 
     Coroutine AttackLive;
     Coroutine HitLive;
+    Material FlashOriginalMat;
 
     ParticleHelper StandbyEffect;
 
@@ -232,7 +233,8 @@ public class GameMonsterYaSiTaLu : GameMonsterBase
         }
 
         // 克隆材质并应用到Spine动画
-        Material originalMat = Ske.material;
+        if (FlashOriginalMat == null) FlashOriginalMat = Ske.material;
+        Material originalMat = FlashOriginalMat;
         // Works on a copy, so the color change never writes to the material the skeleton had
         // before.
         Material flashMat = new Material(originalMat);
@@ -257,6 +259,7 @@ public class GameMonsterYaSiTaLu : GameMonsterBase
 
         // 恢复原始材质
         Ske.material = originalMat;
+        FlashOriginalMat = null;
         // Materials created with new are not freed automatically, so the copy must be destroyed.
         Destroy(flashMat);
     }

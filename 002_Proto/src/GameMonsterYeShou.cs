@@ -16,6 +16,7 @@ public class GameMonsterYeShou : GameMonsterBase
 
     Coroutine AttackLive;
     Coroutine HitLive;
+    Material FlashOriginalMat;
 
     void OnDisable()
     {
@@ -167,7 +168,8 @@ public class GameMonsterYeShou : GameMonsterBase
         }
 
         // 克隆材质并应用到Spine动画
-        Material originalMat = Ske.material;
+        if (FlashOriginalMat == null) FlashOriginalMat = Ske.material;
+        Material originalMat = FlashOriginalMat;
         Material flashMat = new Material(originalMat);
         Ske.material = flashMat;
 
@@ -190,6 +192,7 @@ public class GameMonsterYeShou : GameMonsterBase
 
         // 恢复原始材质
         Ske.material = originalMat;
+        FlashOriginalMat = null;
         Destroy(flashMat);
     }
     void OnAttackStateCallback(TrackEntry entry, Event e)

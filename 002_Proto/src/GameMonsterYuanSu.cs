@@ -16,6 +16,7 @@ public class GameMonsterYuanSu : GameMonsterBase
 
     Coroutine AttackLive;
     Coroutine HitLive;
+    Material FlashOriginalMat;
 
     void OnDisable()
     {
@@ -126,7 +127,8 @@ public class GameMonsterYuanSu : GameMonsterBase
         }
 
         // 克隆材质并应用到Spine动画
-        Material originalMat = Ske.material;
+        if (FlashOriginalMat == null) FlashOriginalMat = Ske.material;
+        Material originalMat = FlashOriginalMat;
         Material flashMat = new Material(originalMat);
         Ske.material = flashMat;
 
@@ -149,6 +151,7 @@ public class GameMonsterYuanSu : GameMonsterBase
 
         // 恢复原始材质
         Ske.material = originalMat;
+        FlashOriginalMat = null;
         Destroy(flashMat);
     }
     void OnAttackStateCallback(TrackEntry entry, Event e)
