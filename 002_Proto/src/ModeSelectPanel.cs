@@ -155,7 +155,8 @@ public class ModeSelectPanel : BaseUI
 
     private void OnEnable()
     {
-        // One type button is cloned from the first child for each cheat attribute config.
+        // One type button is cloned from the first child for each cheat attribute config, on the
+        // first enable only; later enables reuse them.
         // AddListener pairs TypeObjList[i] with typeList[i], so both lists must come from the same
         // config call in the same order.
         var typeList = MgrSingleton<ConfigMgr>.Instance.GetAllCheatAttrConfig().Select(x => x.Value.Id).ToList();
@@ -164,8 +165,11 @@ public class ModeSelectPanel : BaseUI
             // Copied so each async icon callback sees its own index rather than the loop's final
             // value.
             int index = i;
-            var go = Instantiate(TypeContent.GetChild(0).gameObject, TypeContent);
-            TypeObjList.Add(go.GetComponent<ButtonHelper>());
+            if (index >= TypeObjList.Count)
+            {
+                var go = Instantiate(TypeContent.GetChild(0).gameObject, TypeContent);
+                TypeObjList.Add(go.GetComponent<ButtonHelper>());
+            }
             TypeObjList[index].gameObject.SetActive(true);
 
             MgrSingleton<ResMgr>.Instance.LoadAssetAsync<Sprite>("ui.sprite",
@@ -188,6 +192,8 @@ public class ModeSelectPanel : BaseUI
         // The inputs start at 0 and 9999, the same span MaxScoreNum starts at.
         MinScoreInput.text = "0";
         MaxScoreInput.text = "9999";
+        MinScoreNum = 0;
+        MaxScoreNum = 9999;
         for (int i = 0; i < CheatCardObjList.Count; i++)
         {
             CheatCardObjList[i].SetActive(false);
@@ -513,6 +519,8 @@ public class ModeSelectPanel : BaseUI
     {
         MinScoreInput.text = "0";
         MaxScoreInput.text = "9999";
+        MinScoreNum = 0;
+        MaxScoreNum = 9999;
         for (int i = 0; i < CheatCardObjList.Count; i++)
         {
             CheatCardObjList[i].SetActive(false);
@@ -1124,8 +1132,13 @@ public class ModeSelectPanel : BaseUI
 
     private void OnMinScoreEditEnd(string str)
     {
-        // The text must parse as an int, and int.Parse throws otherwise.
-        MinScoreNum = int.Parse(str);
+        // Text that does not parse as an int puts the last minimum back.
+        if (!int.TryParse(str, out int min))
+        {
+            MinScoreInput.text = MinScoreNum.ToString();
+            return;
+        }
+        MinScoreNum = min;
         PageList[0].GetComponent<Toggle>().SetIsOnWithoutNotify(true);
         PageList[0].GetComponent<ToggleHelper>().OnToggle(true);
     }
@@ -1134,14 +1147,19 @@ public class ModeSelectPanel : BaseUI
     {
         // A maximum below the minimum snaps to the minimum, e.g. min 100 with max 50 gives max
         // 100. This path returns without refreshing the page.
-        if (int.Parse(str) < MinScoreNum)
+        if (!int.TryParse(str, out int max))
+        {
+            MaxScoreInput.text = MaxScoreNum.ToString();
+            return;
+        }
+        if (max < MinScoreNum)
         {
             MaxScoreNum = MinScoreNum;
             MaxScoreInput.text = MinScoreInput.text;
             return;
         }
 
-        MaxScoreNum = int.Parse(str);
+        MaxScoreNum = max;
 
         PageList[0].GetComponent<Toggle>().SetIsOnWithoutNotify(true);
         PageList[0].GetComponent<ToggleHelper>().OnToggle(true);
