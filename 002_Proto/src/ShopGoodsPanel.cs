@@ -192,7 +192,7 @@ public class ShopGoodsPanel : BaseUI
             LimitItems[index].SetActive(true);
             MallConfig mall = MgrSingleton<ConfigMgr>.Instance.GetMallConfig(info.DiscountItems[index].ShopId);
 
-            MgrSingleton<ResMgr>.Instance.LoadAssetAsync<Sprite>("ui.sprite", string.Format("Assets/UI/Sprite2/Shop/shop_quality_{0}.png", info.DiscountItems[index].BoughtCount == info.DiscountItems[index].LimitCount ? "zhihui" : (object)mall.Quality), delegate (Sprite sp)
+            MgrSingleton<ResMgr>.Instance.LoadAssetAsync<Sprite>("ui.sprite", string.Format("Assets/UI/Sprite2/Shop/shop_quality_{0}.png", info.DiscountItems[index].LimitCount > 0 && info.DiscountItems[index].BoughtCount == info.DiscountItems[index].LimitCount ? "zhihui" : (object)mall.Quality), delegate (Sprite sp)
             {
                 if (sp != null)
                 {
@@ -215,7 +215,7 @@ public class ShopGoodsPanel : BaseUI
             // GetTimeDistance returns seconds and GetTimeText takes milliseconds. For example, 90
             // seconds becomes 90000.
             LimitItems[index].transform.Find("Time").GetComponent<TextMeshProUGUI>().text = TimeUtility.GetTimeText(TimeUtility.GetTimeDistance(MgrSingleton<NetMgr>.Instance.GetGateServerTime(), info.DiscountItems[index].EndTime, ETimeUnit.Second) * 1000, ETimeUnit.Full);
-            if (info.DiscountItems[index].BoughtCount == info.DiscountItems[index].LimitCount)
+            if (info.DiscountItems[index].LimitCount > 0 && info.DiscountItems[index].BoughtCount == info.DiscountItems[index].LimitCount)
             {
                 LimitItems[index].transform.Find("Price").GetComponent<TextMeshProUGUI>().text = "<color=#CDCDCD>售罄</color>";
             }
@@ -225,7 +225,7 @@ public class ShopGoodsPanel : BaseUI
             }
             LimitItems[index].GetComponent<ButtonHelper>().SetNormalClickCallback(OnLimitItemClick, item, info.DiscountItems[index], mall);
             LimitItems[index].GetComponent<ButtonHelper>().SetGrayClickCallback(OnLimitItemClick, item, info.DiscountItems[index], mall);
-            LimitItems[index].GetComponent<ButtonHelper>().SetState(info.DiscountItems[index].BoughtCount == info.DiscountItems[index].LimitCount ? ButtonHelper.EButtonState.Gray : ButtonHelper.EButtonState.Normal);
+            LimitItems[index].GetComponent<ButtonHelper>().SetState(info.DiscountItems[index].LimitCount > 0 && info.DiscountItems[index].BoughtCount == info.DiscountItems[index].LimitCount ? ButtonHelper.EButtonState.Gray : ButtonHelper.EButtonState.Normal);
             // The rows and their infos are collected in the same order, because the coroutine
             // pairs them by index.
             items.Add(item);
@@ -282,7 +282,7 @@ public class ShopGoodsPanel : BaseUI
             Info.Items[index] = info.ItemInfo;
             MallConfig mall = MgrSingleton<ConfigMgr>.Instance.GetMallConfig(info.ItemInfo.ShopId);
 
-            MgrSingleton<ResMgr>.Instance.LoadAssetAsync<Sprite>("ui.sprite", string.Format("Assets/UI/Sprite2/Shop/shop_quality_{0}.png", info.ItemInfo.BoughtCount == info.ItemInfo.LimitCount ? "zhihui" : (object)mall.Quality), delegate (Sprite sp) {
+            MgrSingleton<ResMgr>.Instance.LoadAssetAsync<Sprite>("ui.sprite", string.Format("Assets/UI/Sprite2/Shop/shop_quality_{0}.png", info.ItemInfo.LimitCount > 0 && info.ItemInfo.BoughtCount == info.ItemInfo.LimitCount ? "zhihui" : (object)mall.Quality), delegate (Sprite sp) {
                 if (sp != null)
                 {
                     AlwaysItems[alwaysIndex].GetComponent<Image>().sprite = sp;
@@ -291,7 +291,7 @@ public class ShopGoodsPanel : BaseUI
 
             AlwaysItems[index].transform.Find("Count").gameObject.SetActive(info.ItemInfo.LimitCount > 0);
             AlwaysItems[index].transform.Find("Count/Text").GetComponent<TextMeshProUGUI>().text = string.Format("{0}<color=#A8ABBE>/{1}</color>", info.ItemInfo.LimitCount - info.ItemInfo.BoughtCount, info.ItemInfo.LimitCount);
-            if (info.ItemInfo.BoughtCount == info.ItemInfo.LimitCount)
+            if (info.ItemInfo.LimitCount > 0 && info.ItemInfo.BoughtCount == info.ItemInfo.LimitCount)
             {
                 AlwaysItems[index].transform.Find("Price").GetComponent<TextMeshProUGUI>().text = "<color=#CDCDCD>售罄</color>";
             }
@@ -303,7 +303,7 @@ public class ShopGoodsPanel : BaseUI
             // captured when the list was built.
             AlwaysItems[index].GetComponent<ButtonHelper>().SetNormalClickCallback(OnAlwaysItemClick, AlwaysItems[index], info.ItemInfo, mall);
             AlwaysItems[index].GetComponent<ButtonHelper>().SetGrayClickCallback(OnAlwaysItemClick, AlwaysItems[index], info.ItemInfo, mall);
-            AlwaysItems[index].GetComponent<ButtonHelper>().SetState(info.ItemInfo.BoughtCount == info.ItemInfo.LimitCount ? ButtonHelper.EButtonState.Gray : ButtonHelper.EButtonState.Normal);
+            AlwaysItems[index].GetComponent<ButtonHelper>().SetState(info.ItemInfo.LimitCount > 0 && info.ItemInfo.BoughtCount == info.ItemInfo.LimitCount ? ButtonHelper.EButtonState.Gray : ButtonHelper.EButtonState.Normal);
             // The detail pane is redrawn only if this row is the current selection.
             if (SelectItem == AlwaysItems[index])
             {
@@ -320,7 +320,7 @@ public class ShopGoodsPanel : BaseUI
             Info.DiscountItems[index] = info.ItemInfo;
             MallConfig mall = MgrSingleton<ConfigMgr>.Instance.GetMallConfig(info.ItemInfo.ShopId);
 
-            MgrSingleton<ResMgr>.Instance.LoadAssetAsync<Sprite>("ui.sprite", string.Format("Assets/UI/Sprite2/Shop/shop_quality_{0}.png", info.ItemInfo.BoughtCount == info.ItemInfo.LimitCount ? "zhihui" : (object)mall.Quality), delegate (Sprite sp) {
+            MgrSingleton<ResMgr>.Instance.LoadAssetAsync<Sprite>("ui.sprite", string.Format("Assets/UI/Sprite2/Shop/shop_quality_{0}.png", info.ItemInfo.LimitCount > 0 && info.ItemInfo.BoughtCount == info.ItemInfo.LimitCount ? "zhihui" : (object)mall.Quality), delegate (Sprite sp) {
                 if (sp != null)
                 {
                     LimitItems[index].GetComponent<Image>().sprite = sp;
@@ -332,7 +332,7 @@ public class ShopGoodsPanel : BaseUI
             LimitItems[index].transform.Find("Time").gameObject.SetActive(info.ItemInfo.EndTime > 0);
             // Same seconds-to-milliseconds conversion as when the list is built.
             LimitItems[index].transform.Find("Time").GetComponent<TextMeshProUGUI>().text = TimeUtility.GetTimeText(TimeUtility.GetTimeDistance(MgrSingleton<NetMgr>.Instance.GetGateServerTime(), info.ItemInfo.EndTime, ETimeUnit.Second) * 1000, ETimeUnit.Full);
-            if (info.ItemInfo.BoughtCount == info.ItemInfo.LimitCount)
+            if (info.ItemInfo.LimitCount > 0 && info.ItemInfo.BoughtCount == info.ItemInfo.LimitCount)
             {
                 LimitItems[index].transform.Find("Price").GetComponent<TextMeshProUGUI>().text = "<color=#CDCDCD>售罄</color>";
             }
@@ -342,7 +342,7 @@ public class ShopGoodsPanel : BaseUI
             }
             LimitItems[index].GetComponent<ButtonHelper>().SetNormalClickCallback(OnLimitItemClick, LimitItems[index], info.ItemInfo, mall);
             LimitItems[index].GetComponent<ButtonHelper>().SetGrayClickCallback(OnLimitItemClick, LimitItems[index], info.ItemInfo, mall);
-            LimitItems[index].GetComponent<ButtonHelper>().SetState(info.ItemInfo.BoughtCount == info.ItemInfo.LimitCount ? ButtonHelper.EButtonState.Gray : ButtonHelper.EButtonState.Normal);
+            LimitItems[index].GetComponent<ButtonHelper>().SetState(info.ItemInfo.LimitCount > 0 && info.ItemInfo.BoughtCount == info.ItemInfo.LimitCount ? ButtonHelper.EButtonState.Gray : ButtonHelper.EButtonState.Normal);
             if (SelectItem == LimitItems[index])
             {
                 SelectInfo = info.ItemInfo;
