@@ -235,12 +235,11 @@ public class GameBossJuLang : GameBossBase
             // 根据目标类型取对应组件进行受击
             if (TargetIsBoss)
             {
-                // The target always takes a final, fatal hit, whatever TargetWillDeath holds.
-                Target.GetModel().GetComponent<GameBossBase>().Hit(true, true);
+                Target.GetModel().GetComponent<GameBossBase>().Hit(true, TargetWillDeath);
             }
             else
             {
-                Target.GetModel().GetComponent<GameHeroBase>().Hit(true, true);
+                Target.GetModel().GetComponent<GameHeroBase>().Hit(true, TargetWillDeath);
             }
 
             AttackFinish = true;

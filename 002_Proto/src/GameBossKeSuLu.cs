@@ -219,12 +219,11 @@ public class GameBossKeSuLu : GameBossBase
             // 根据目标类型取对应组件进行受击
             if (TargetIsBoss)
             {
-                // Always a final, fatal hit for the target.
-                Target.GetModel().GetComponent<GameBossBase>().Hit(true, true);
+                Target.GetModel().GetComponent<GameBossBase>().Hit(true, TargetWillDeath);
             }
             else
             {
-                Target.GetModel().GetComponent<GameHeroBase>().Hit(true, true);
+                Target.GetModel().GetComponent<GameHeroBase>().Hit(true, TargetWillDeath);
             }
 
             AttackFinish = true;
