@@ -64,8 +64,8 @@ public class GameMonsterNiaoXing : GameMonsterBase
     }
 
     /// <summary>
-    /// A new attack replaces one in progress. A projectile still in flight reads Target and
-    /// TargetInfo when it lands, so it hits the newest target.
+    /// A new attack replaces one in progress. A projectile already in flight keeps the Target and
+    /// TargetInfo it was fired with.
     /// </summary>
     public override void Attack(GameMonsterItem targetItem, MonsterInfo targetInfo)
     {
@@ -101,6 +101,8 @@ public class GameMonsterNiaoXing : GameMonsterBase
     {
         Transform origin = transform.Find("AttackPoint");
         Transform target = Target.GetModel().transform.Find("HitPoint");
+        var shotTarget = Target;
+        var shotTargetInfo = TargetInfo;
 
         // If the prefab loads as null, nothing is fired and the target's Hit is not called from
         // here.
@@ -119,8 +121,8 @@ public class GameMonsterNiaoXing : GameMonsterBase
 
                 bullGo.GetComponent<ShootEffectHelper>().SetShoot(origin, target, null, null, helper =>
                 {
-                    Target.GetModel().GetComponent<SpineHelper>().CreateEffect("effect.monster", $"Assets/Effect/Monster/Hit/mo_{Config.ResId}_hit.prefab", target);
-                    Target.GetModel().GetComponent<GameMonsterBase>().Hit(true, TargetInfo);
+                    shotTarget.GetModel().GetComponent<SpineHelper>().CreateEffect("effect.monster", $"Assets/Effect/Monster/Hit/mo_{Config.ResId}_hit.prefab", target);
+                    shotTarget.GetModel().GetComponent<GameMonsterBase>().Hit(true, shotTargetInfo);
                     MgrSingleton<SoundMgr>.Instance.PlayMonsterSound(ESound.Mo_801_Hit);
                     UnityEngine.Object.Destroy(helper.gameObject);
                 });
