@@ -31,6 +31,7 @@ public class GameMonsterItem : MonoBehaviour
 
     private GameObject Model;
     private bool IsRight;
+    private int LoadToken;
 
     private GameMonsterItem TargetItem;
     private Coroutine AttackLive = null;
@@ -61,6 +62,7 @@ public class GameMonsterItem : MonoBehaviour
 
     public void SetInfo(MonsterInfo info, bool isRight = true)
     {
+        int token = ++LoadToken;
         //如果节点上已经有了模型，并且和要赋值的模型不一致，则销毁节点上原有的模型
         if (Model != null)
         {
@@ -100,6 +102,10 @@ public class GameMonsterItem : MonoBehaviour
         {
             MgrSingleton<ResMgr>.Instance.LoadAssetAsync<GameObject>("spine.monster", string.Format("Assets/Spine/Monster/monster_{0}.prefab", Config.ResId), go =>
             {
+                if (token != LoadToken)
+                {
+                    return;
+                }
                 if (go == null)
                 {
                     Log.Error("无法加载[{0}]", Config.ResId);
