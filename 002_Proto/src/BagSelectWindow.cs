@@ -69,7 +69,7 @@ public class BagSelectWindow : BaseUI
         CurrentSelectIndex = -1;
         CurrentSelectID = 0;
         CurrentSelectGuid = "";
-        var confs = MgrSingleton<ConfigMgr>.Instance.GetContainerConfigsByType(3);
+        var confs = MgrSingleton<ConfigMgr>.Instance.GetContainerConfigsByType((int)EContainerType.Bag);
         for (int i = 0; i < confs.Count; i++)
         {
             var index = i;
@@ -257,7 +257,7 @@ public class BagSelectWindow : BaseUI
             CurrentSelectGuid = (string)paras[2];
             // CurrentSelectID always comes from a row built from this same type-3 list, so Find
             // locates it.
-            var config = MgrSingleton<ConfigMgr>.Instance.GetContainerConfigsByType(3)
+            var config = MgrSingleton<ConfigMgr>.Instance.GetContainerConfigsByType((int)EContainerType.Bag)
                 .Find(x => x.Id == CurrentSelectID);
             Name.text = MgrSingleton<ConfigMgr>.Instance.GetStringByConfig(config.Name);
             Size.text = $"容量: <color=#FDE8C2>{config.Width}*{config.Height}</color>";

@@ -202,7 +202,7 @@ public class FastBuyWindow : BaseUI
         }
 
         // Checked again after every response, because the totals grow with each one.
-        if (MgrSingleton<DataMgr>.Instance.PlayerData.Cash[0] >= CostCount + Tax)
+        if (MgrSingleton<DataMgr>.Instance.PlayerData.Cash[(int)ECashType.Money] >= CostCount + Tax)
         {
             BuyBtn.SetState(ButtonHelper.EButtonState.Normal);
         }

@@ -56,7 +56,7 @@ public class SafeBoxSelectWindow : BaseUI
         // turns it off on the first selection, and after that a row can't be deselected.
         ContentToggleGroup.allowSwitchOff = true;
 
-        List<Proto.ContainerConfig> confs = ConfigMgr.Instance.GetContainerConfigsByType(2);
+        List<Proto.ContainerConfig> confs = ConfigMgr.Instance.GetContainerConfigsByType((int)EContainerType.Safe);
         for (int i = 0; i < confs.Count; i++)
         {
             // Per-iteration copy, so the lambdas see this row's index.
@@ -243,7 +243,7 @@ public class SafeBoxSelectWindow : BaseUI
             CurrentSelectIndex = (int)paras[0];
             CurrentSelectID = (int)paras[1];
             CurrentSelectGuid = (string)paras[2];
-            Proto.ContainerConfig config = ConfigMgr.Instance.GetContainerConfigsByType(2).Find(x => x.Id == CurrentSelectID);
+            Proto.ContainerConfig config = ConfigMgr.Instance.GetContainerConfigsByType((int)EContainerType.Safe).Find(x => x.Id == CurrentSelectID);
             Name.text = ConfigMgr.Instance.GetStringByConfig(config.Name);
             Size.text = $"容量: <color=#FDE8C2>{config.Width}*{config.Height}</color>";
             // The rectangle runs from 0,0 to Width-1, Height-1. For example, a 3*2 box gives (0,

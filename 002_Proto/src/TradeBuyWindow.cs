@@ -210,9 +210,9 @@ public class TradeBuyWindow : BaseUI
             MgrSingleton<UIMgr>.Instance.PopLine("购买订单数量已达到最大限制");
             return;
         }
-        // Cash[0] must cover cost plus tax. If it does not, nothing is sent and no message is
+        // The money must cover cost plus tax. If it does not, nothing is sent and no message is
         // shown.
-        if (MgrSingleton<DataMgr>.Instance.PlayerData.Cash[0] >= (Expect + Tax))
+        if (MgrSingleton<DataMgr>.Instance.PlayerData.Cash[(int)ECashType.Money] >= (Expect + Tax))
         {
             Proto.C2T_TradeBuy data = new Proto.C2T_TradeBuy();
             data.ItemId = ItemID;
