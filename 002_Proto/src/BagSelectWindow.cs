@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Proto;
-using SRF;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using SRF;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

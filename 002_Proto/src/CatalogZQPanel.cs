@@ -1,4 +1,3 @@
-using SRDebugger.Internal;
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;

@@ -1,5 +1,4 @@
 using System.Linq;
-using SRF;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Collections.Generic;
 using Proto;
-using SRF;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

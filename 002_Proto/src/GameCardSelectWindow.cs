@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Proto;
-using SRF;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
