@@ -70,7 +70,7 @@ public class GameFrame : MgrSingleton<GameFrame>
 
     public bool UseLocalAsset;
 
-    private bool MrgInited = false;
+    private bool MgrInited = false;
 
     private Coroutine InitRun;
 
@@ -163,7 +163,7 @@ public class GameFrame : MgrSingleton<GameFrame>
             {
                 // Must be reset before AddComponent, because the new manager's Awake can report
                 // completion during that call.
-                MrgInited = false;
+                MgrInited = false;
 
                 float startTime = Time.time;
 
@@ -181,7 +181,7 @@ public class GameFrame : MgrSingleton<GameFrame>
                 progress = (float)(++count) / LoginMgrList.Count;
 
                 // Waits until the new manager calls MgrInitFinished.
-                yield return new WaitUntil(() => { return MrgInited; });
+                yield return new WaitUntil(() => { return MgrInited; });
                 Log.Info("完成加载[{0}]系统，进度为：{1}/{2}，耗费时长：{3}", LoginMgrList[i].ToString(), i + 1, LoginMgrList.Count, (Time.time - startTime).ToString("F4"));
 
                 progressCallback?.Invoke(progress);
@@ -211,7 +211,7 @@ public class GameFrame : MgrSingleton<GameFrame>
             int count = 0;
             for (int i = 0; i < HallMgrList.Count; i++)
             {
-                MrgInited = false;
+                MgrInited = false;
 
                 if (gameObject.GetComponent(HallMgrList[i]) != null)
                 {
@@ -224,7 +224,7 @@ public class GameFrame : MgrSingleton<GameFrame>
 
                 progress = (float)(++count) / HallMgrList.Count;
 
-                yield return new WaitUntil(() => { return MrgInited; });
+                yield return new WaitUntil(() => { return MgrInited; });
 
                 progressCallback?.Invoke(progress);
 
@@ -251,7 +251,7 @@ public class GameFrame : MgrSingleton<GameFrame>
             int count = 0;
             for (int i = 0; i < GameMgrList.Count; i++)
             {
-                MrgInited = false;
+                MgrInited = false;
 
                 gameObject.AddComponent(GameMgrList[i]);
 
@@ -263,7 +263,7 @@ public class GameFrame : MgrSingleton<GameFrame>
                 Log.Info("开始加载[{0}]系统，进度为：{1}/{2}", GameMgrList[i].ToString(), i + 1, GameMgrList.Count);
 
                 progress = (float)(++count) / GameMgrList.Count;
-                yield return new WaitUntil(() => { return MrgInited; });
+                yield return new WaitUntil(() => { return MgrInited; });
 
                 progressCallback?.Invoke(progress);
                 yield return null;
@@ -290,7 +290,7 @@ public class GameFrame : MgrSingleton<GameFrame>
     /// </summary>
     public void MgrInitFinished()
     {
-        MrgInited = true;
+        MgrInited = true;
     }
 
     private void CleanAllMgr()
