@@ -32,7 +32,7 @@ public sealed class Match
 }
 
 /// <summary>
-/// Values of the config rows the client ships (002_Proto/ConfigData) and of the stand-in's plain rounds.
+/// Values of the config rows the client ships (Proto/ConfigData) and of the stand-in's plain rounds.
 /// </summary>
 public static class Rules
 {

@@ -43,7 +43,7 @@ public static partial class GameState
     public const long GateId = 1;
     public const int RankPageSize = 10;
 
-    // Starting kit of a new role, by the ids of the config tables the client ships (002_Proto/ConfigData).
+    // Starting kit of a new role, by the ids of the config tables the client ships (Proto/ConfigData).
     private const long StartCash = 10000;
     private const int ItemWarehouse = 1, SafeBox = 2;                 // ContainerConfig
     private const int StartItem = 2001, StartItemCount = 5;          // ItemConfig, on the first warehouse page (PageIndex 0) at (0,0)

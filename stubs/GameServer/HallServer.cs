@@ -35,7 +35,7 @@ public static partial class GameState
             {
                 for (DirectoryInfo d = new DirectoryInfo(start); d != null && dir == null; d = d.Parent)
                 {
-                    dir = new[] { Path.Combine(d.FullName, bundle), Path.Combine(d.FullName, "002_Proto", bundle) }.FirstOrDefault(Directory.Exists);
+                    dir = new[] { Path.Combine(d.FullName, bundle), Path.Combine(d.FullName, "Proto", bundle) }.FirstOrDefault(Directory.Exists);
                 }
             }
             tables[typeof(T)] = t = MessagePackSerializer.Deserialize<Dictionary<int, T>>(File.ReadAllBytes(Path.Combine(dir, typeof(T).Name + "Category.bytes")));

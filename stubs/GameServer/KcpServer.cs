@@ -1,4 +1,4 @@
-// Stand-in for the game servers' KCP listener (Gate/Trade/Fight): the server side of the protocol in 002_Proto/src/Kcp.cs.
+// Stand-in for the game servers' KCP listener (Gate/Trade/Fight): the server side of the protocol in Proto/src/Kcp.cs.
 using System;
 using System.Collections.Generic;
 using System.Net;

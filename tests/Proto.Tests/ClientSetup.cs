@@ -12,7 +12,7 @@ public static class ClientSetup
     static ClientSetup()
     {
         Directory.CreateDirectory(Application.persistentDataPath);   // Log writes its file there
-        string bundle = Path.Combine(Path.GetDirectoryName(SourceFile()), "../../002_Proto/StreamingAssets/AssetBundles/PC/Release/config.bundle");
+        string bundle = Path.Combine(Path.GetDirectoryName(SourceFile()), "../../Proto/StreamingAssets/AssetBundles/PC/Release/config.bundle");
         var generated = (IFormatterResolver)typeof(ConfigMgr).Assembly.GetType("MessagePack.GeneratedMessagePackResolver").GetField("Instance").GetValue(null);
         MessagePackSerializer.DefaultOptions = MessagePackSerializerOptions.Standard.WithResolver(MessagePack.Resolvers.CompositeResolver.Create(
             generated, MessagePack.Resolvers.StandardResolver.Instance));   // as ConfigMgr.Awake

@@ -1,6 +1,6 @@
 // Writes the client's config tables: each {Name}.json here (row id -> row, with the fields of Proto.{Name}) becomes
 // {Name}Category.bytes (MessagePack Dictionary<int, Proto.{Name}>, as ConfigMgr reads it) in the config bundle under
-// StreamingAssets, and ConfigList.json lists the tables. Run: dotnet run --project 002_Proto/ConfigData
+// StreamingAssets, and ConfigList.json lists the tables. Run: dotnet run --project Proto/ConfigData
 using System;
 using System.Collections.Generic;
 using System.IO;
