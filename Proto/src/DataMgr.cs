@@ -71,16 +71,14 @@ public class DataMgr : MgrSingleton<DataMgr>
         public void ModifyMatchModelData(List<Proto.MatchModelInfo> data, int saveModel, int saveLevel)
         {
                 m_MatchModelData = data;
-                // Listeners run before SaveModel and SaveLevel are assigned, so a listener that
-                // reads them during this call still sees the previous values. m_MatchModelData now
-                // holds the caller's list itself, not a copy.
+                SaveModel = saveModel;
+                SaveLevel = saveLevel;
+                // Listeners run after SaveModel and SaveLevel are assigned, so they read the new
+                // values. m_MatchModelData now holds the caller's list itself, not a copy.
                 for (int i = 0; i < MatchModelDataActList.Count; i++)
                 {
                         MatchModelDataActList[i](data);
                 }
-
-                SaveModel = saveModel;
-                SaveLevel = saveLevel;
         }
 
         public void ModifyMatchModelData(Proto.MatchModelInfo data)
