@@ -66,9 +66,9 @@ public class GameMonsterItem : MonoBehaviour
         //如果节点上已经有了模型，并且和要赋值的模型不一致，则销毁节点上原有的模型
         if (Model != null)
         {
-            // Keep the current model only when both infos exist and share a ConfigId; otherwise it
-            // is destroyed and loaded again.
-            if (Model.GetComponent<GameMonsterBase>().Info == null || info == null ||
+            // Keep the current model only when it is shown (not left hidden by SetDeath) and both
+            // infos exist and share a ConfigId; otherwise it is destroyed and loaded again.
+            if (!Model.activeSelf || Model.GetComponent<GameMonsterBase>().Info == null || info == null ||
                 Model.GetComponent<GameMonsterBase>().Info.ConfigId != info.ConfigId)
             {
                 GameObject.Destroy(Model);
