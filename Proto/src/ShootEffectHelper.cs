@@ -146,12 +146,12 @@ public class ShootEffectHelper : MonoBehaviour
                 if (toTarget.y < 0)
                 {
                     float angle = Vector2.Angle(toTarget, Vector3.right);
-                    transform.localEulerAngles = new Vector3(0, 0, angle);
+                    transform.localEulerAngles = new Vector3(0, 0, -angle);
                 }
                 else
                 {
                     float angle = Vector2.Angle(toTarget, Vector3.right);
-                    transform.localEulerAngles = new Vector3(0, 0, -angle);
+                    transform.localEulerAngles = new Vector3(0, 0, angle);
                 }
             }
 

@@ -30,4 +30,24 @@ public class GameRulesTests
         Assert.Equal(chip, sum);
         Assert.Equal(mulpty, score.Mulpty);
     }
+
+    /// A straight shot tilts toward its target on either side (art facing its side, z counter-clockwise).
+    [Theory]
+    [InlineData(-10f, -10f, 45f)]
+    [InlineData(-10f, 10f, 315f)]
+    [InlineData(10f, -10f, 315f)]
+    [InlineData(10f, 10f, 45f)]
+    public void StraightShot_TiltsTowardItsTarget(float x, float y, float z)
+    {
+        var origin = new GameObject("origin").transform;
+        var target = new GameObject("target").transform;
+        target.position = new Vector3(x, y, 0);
+        var shot = new GameObject("shot");
+        shot.AddComponent<ParticleSystem>();
+        float tilt = float.NaN;
+        shot.AddComponent<ShootEffectHelper>().SetShoot(origin, target, null, h => tilt = h.transform.localEulerAngles.z, null);
+        for (int i = 0; i < 5 && float.IsNaN(tilt); i++)
+            PlayerLoop.RunFrame(0.02f);
+        Assert.Equal(z, (tilt + 360f) % 360f, 1);
+    }
 }
