@@ -50,6 +50,9 @@ public class GameMonsterDaiYiYeShou : GameMonsterBase
         {
             StopCoroutine(AttackLive);
             AttackLive = null;
+            // A cancelled attack puts the monster back at its slot, facing as it stood there.
+            transform.position = Self.GetRootNode().position;
+            transform.localScale = new Vector3(IsRight ? 1 : -1, 1, 1);
         }
 
         if (HitLive != null)

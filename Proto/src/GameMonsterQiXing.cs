@@ -46,8 +46,8 @@ public class GameMonsterQiXing : GameMonsterBase
     }
 
     /// <summary>
-    /// Also cancels a running attack, so a "hit_end" mid-attack ends it wherever the monster
-    /// stands.
+    /// Also cancels a running attack, so a "hit_end" mid-attack ends it and puts the monster back
+    /// at its slot.
     /// </summary>
     public override void Standby()
     {
@@ -55,6 +55,9 @@ public class GameMonsterQiXing : GameMonsterBase
         {
             StopCoroutine(AttackLive);
             AttackLive = null;
+            // A cancelled attack puts the monster back at its slot, facing as it stood there.
+            transform.position = Self.GetRootNode().position;
+            transform.localScale = new Vector3(IsRight ? 1 : -1, 1, 1);
         }
 
         if (HitLive != null)

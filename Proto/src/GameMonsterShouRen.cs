@@ -44,8 +44,8 @@ public class GameMonsterShouRen : GameMonsterBase
     }
 
     /// <summary>
-    /// Also cancels a running attack, so a "hit_end" mid-attack leaves the monster where it
-    /// stopped.
+    /// Also cancels a running attack, so a "hit_end" mid-attack puts the monster back at its
+    /// slot.
     /// </summary>
     public override void Standby()
     {
@@ -53,6 +53,9 @@ public class GameMonsterShouRen : GameMonsterBase
         {
             StopCoroutine(AttackLive);
             AttackLive = null;
+            // A cancelled attack puts the monster back at its slot, facing as it stood there.
+            transform.position = Self.GetRootNode().position;
+            transform.localScale = new Vector3(IsRight ? 1 : -1, 1, 1);
         }
 
         if (HitLive != null)
