@@ -300,9 +300,9 @@ public class PropsPanel : BaseUI
         // 如果是保险箱或者背包装备更新,则直接刷新
         if (conf.Type == (int)EContainerType.Bag)
         {
-            // Only the equipped bag refreshes the panel. Updates to unequipped bags are ignored.
+            // An update to an unequipped bag shows whichever bag is equipped now, or none.
             if (data.IsEquipped != 1)
-                return;
+                data = FindContainerByType(EContainerType.Bag);
             Bag.SetInfo(data);
             if (data == null)
             {
@@ -330,9 +330,9 @@ public class PropsPanel : BaseUI
         }
         else if (conf.Type == (int)EContainerType.Safe)
         {
-            // Only the equipped safe box refreshes the panel.
+            // An update to an unequipped safe box shows whichever one is equipped now, or none.
             if (data.IsEquipped != 1)
-                return;
+                data = FindContainerByType(EContainerType.Safe);
             SafeBox.SetInfo(data);
             if (data == null)
             {
