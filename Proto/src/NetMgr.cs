@@ -203,6 +203,10 @@ public class NetMgr : MgrSingleton<NetMgr>
             {
                 Debug.LogError($"连接 {address} 超时，耗时: {milliseconds:F0}ms");
             }
+            else if (req.result == UnityWebRequest.Result.ConnectionError)
+            {
+                Debug.LogError($"连接 {address} 失败：{req.error}");
+            }
             else
             {
                 Debug.Log($"连接 {address} 成功，响应时间: {milliseconds:F0}ms");
@@ -345,9 +349,10 @@ public class NetMgr : MgrSingleton<NetMgr>
             if (result.Item1 != null && result.Item2 > 0)
             {
                 // The response is copied into the same buffer that held the request, starting at
-                // offset 0.
+                // offset 0, and the buffer is cut to the response's length.
                 buf.Seek(0, SeekOrigin.Begin);
                 buf.Write(result.Item1, 0, result.Item2);
+                buf.SetLength(result.Item2);
                 buf.Seek(0, SeekOrigin.Begin);
                 // The body starts after the two-byte message id, which the next line reads from
                 // offsets 0 and 1.

@@ -53,8 +53,9 @@ public static class HttpServers
         if (path == "/auth_list")
         {
             HttpAuthListResponse rsp = new HttpAuthListResponse { Token = GameState.BalanceToken };
+            if (Program.AuthFirst != "") rsp.Auths.Add(Program.AuthFirst);
             rsp.Auths.Add($"http://127.0.0.1:{Program.LoginPort}");
-            Program.Log($"[balance] GET /auth_list -> {rsp.Auths[0]}");
+            Program.Log($"[balance] GET /auth_list -> {string.Join(" ", rsp.Auths)}");
             Write(ctx, JsonConvert.SerializeObject(rsp));
         }
         else if (path == "/GetProgVer" || path == "/GetResVer")

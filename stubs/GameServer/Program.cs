@@ -5,13 +5,13 @@ using System.Threading;
 
 /// <summary>
 /// GameServer [-Balance 5080] [-Login 5081] [-Gate 5082] [-Trade 5083] [-Fight 5084] [-Cdn 5090] [-CdnRoot folder]
-///            [-FeedbackDir folder] [-ProgVersion x.y.z] [-ResVersion n] [-Oss PORT] [-OssRoot folder]
+///            [-FeedbackDir folder] [-ProgVersion x.y.z] [-ResVersion n] [-Oss PORT] [-OssRoot folder] [-AuthFirst URL]
 /// Standard input: notify ID [PARAMS...] | close [SECONDS] [REASON_ID] | quit. One line is printed per request.
 /// </summary>
 public static class Program
 {
     public static int BalancePort, LoginPort, GatePort, TradePort, FightPort, CdnPort;
-    public static string CdnRoot, FeedbackDir, ProgVersion, ResVersion;
+    public static string CdnRoot, FeedbackDir, ProgVersion, ResVersion, AuthFirst;
 
     public static void Main()
     {
@@ -27,6 +27,8 @@ public static class Program
         // The versions the client must have (LoginPanel updates when the server's is newer); defaults: the shipped ones.
         ProgVersion = Arg("-ProgVersion", "1.0.0");
         ResVersion = Arg("-ResVersion", "1");
+        // Another login server that /auth_list names before this one (the client probes each and takes the fastest).
+        AuthFirst = Arg("-AuthFirst", "");
 
         HttpServers.Start();
         OssServer.Start();

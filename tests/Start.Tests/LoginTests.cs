@@ -46,13 +46,15 @@ public class LoginTests
     [Fact]
     public void LogIn_AccountWithRole_GoesToHall_WrongPasswordAndEmptyAccountAreRefused()
     {
-        using var s = new Stand("-ProgVersion", "1.0.0", "-ResVersion", "1");
+        // The balance lists a login server that is down before the live one: the probe passes it over.
+        using var s = new Stand("-ProgVersion", "1.0.0", "-ResVersion", "1", "-AuthFirst", "http://127.0.0.1:1");
         string dir = NewDir();
         NewRoleInHall(s, dir, "bob", "Bobby1").Send("quit");
 
         Proc c = s.Client(dir);
         c.ScreenShows("AccountInput  image  input=\"bob\""); // LAST_ACCOUNT
         LogIn(c, null, "wrong");
+        c.WaitFor("连接 http://127.0.0.1:1 失败");
         c.WaitFor("登录失败，错误码：");
         c.WaitFor("打开UI：[PopWindow]");
         c.ScreenShows("Content  \"登录失败，请检查账号和密码\"");
